@@ -1,0 +1,14 @@
+using UnityEngine;
+using Boo.Lang.Runtime;
+
+[System.Serializable]
+public class CreditsMusic : UnityEngine.MonoBehaviour
+{
+	public virtual void  Start (){
+		
+		//Start the music for the credits
+		if((bool)audio && audio.enabled && (bool)GameManager.singleton && GameManager.singleton.musicEnable)
+		  audio.Play();
+		
+	}
+}

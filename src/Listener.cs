@@ -1,0 +1,25 @@
+using System;
+
+[System.Serializable]
+public class Listener : UnityEngine.MonoBehaviour {
+	private UnityEngine.Transform ball;
+	
+	public void Update() {
+		if (!GameManager.singleton.isPlaying) {
+			return;
+		}
+		
+		if (ball == null) {
+			object icb = UnityEngine.Object.FindObjectOfType(typeof(Ball));
+			if (icb != null) {
+				ball = ((UnityEngine.Component)icb).transform;
+			}
+		}	
+		if (!ball) {
+			return;
+		}
+
+        this.transform.position = ball.position;
+        this.transform.rotation = UnityEngine.Camera.main.transform.rotation;
+	}
+}

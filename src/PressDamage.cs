@@ -1,0 +1,21 @@
+using UnityEngine;
+[System.Serializable]
+public class PressDamage : MonoBehaviour
+{
+	public float minY = 1000*-1;
+	public float maxY = 1000.0f;
+	public Transform press;
+	public virtual void  OnTriggerStay ( Collider other )
+	{
+		if (press.localPosition.y>minY)
+		{
+			if (press.localPosition.y<maxY)
+			{
+				if (other.GetComponent<Ball>()!=null)
+				{
+					GameManager.singleton.KillBall();
+				}
+			}
+		}
+	}
+}
