@@ -77,7 +77,7 @@ public class AmeisenEnde : MonoBehaviour
 			
 		}
 
-		((Ball)collComponent.transform.GetComponent(typeof(Ball))).Talk(3);
+		((Ball)collComponent.transform.GetComponent(typeof(Ball))).StartCoroutine(((Ball)collComponent.transform.GetComponent(typeof(Ball))).Talk(3));
 		switch (GameManager.singleton.language)
 		{
 		case 0:
@@ -215,7 +215,7 @@ public class AmeisenEnde : MonoBehaviour
 		
 		}
 		var gameManager = (GameManager)FindObjectOfType(typeof(GameManager));
-		gameManager.FinishLevel();
+		gameManager.StartCoroutine(gameManager.FinishLevel());
 	}
 	
 	public void Main () {

@@ -88,7 +88,7 @@ public class BossTrigger: MonoBehaviour{
 				yield return new WaitForSeconds(0.02f);
 			}
 
-			((Ball)ballCollider.transform.GetComponent(typeof(Ball))).Talk(3);
+			((Ball)ballCollider.transform.GetComponent(typeof(Ball))).StartCoroutine(((Ball)ballCollider.transform.GetComponent(typeof(Ball))).Talk(3));
 			switch(GameManager.singleton.language){
 			case 0:
 				((Ball)ballCollider.transform.GetComponent(typeof(Ball))).Say("Finally, we've met.",3);

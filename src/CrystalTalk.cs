@@ -35,7 +35,7 @@ public class CrystalTalk : MonoBehaviour
 			var showPathObject = ((ShowPath)FindObjectOfType(typeof(ShowPath))).gameObject;
 			showPathObject.active = false;
 			
-			((Ball)coll.transform.GetComponent(typeof(Ball))).Talk(0.1f);
+			((Ball)coll.transform.GetComponent(typeof(Ball))).StartCoroutine(((Ball)coll.transform.GetComponent(typeof(Ball))).Talk(0.1f));
 			
 			// Move camera
 			for (var cameraMoveCount = 0; cameraMoveCount < 50; cameraMoveCount++)
@@ -50,7 +50,7 @@ public class CrystalTalk : MonoBehaviour
 				yield return new WaitForSeconds(0.02f);
 			}
 			
-			((Ball)coll.transform.GetComponent(typeof(Ball))).Talk(3);
+			((Ball)coll.transform.GetComponent(typeof(Ball))).StartCoroutine(((Ball)coll.transform.GetComponent(typeof(Ball))).Talk(3));
 			
 				switch (GameManager.singleton.language)
 					{

@@ -590,7 +590,7 @@ public class GameManager : MonoBehaviour {
 	/// the name and code form, and the result message. "Register in-game" hands off to Update
 	/// through doRegister.
 	/// </summary>
-	public void DoRegistrationWindow(){
+	public void DoRegistrationWindow(int windowID){
 		if(!enterCode){
 			GUI.Label (new Rect(30,30,470,200), "Your Copy of Somersault is not Registered!");
 			GUI.Label (new Rect(30,60,470,200), "Registering Somersault will let you access all 21 levels of the game, " +
@@ -724,7 +724,7 @@ public class GameManager : MonoBehaviour {
 				label = "Abandonner";
 				break;
 			}
-			if(GUI.Button(new Rect(x+25*f,y,300*f,300*f),label) || Input.GetKeyDown("return")){
+			if(GUI.Button(new Rect(x+25*f,y,300*f,300*f),label)){
 				GetComponent<AudioSource>().Play();
 				pauseScreen = false;
 				switch(language){
@@ -759,6 +759,8 @@ public class GameManager : MonoBehaviour {
 			 	Application.OpenURL("http://www.download-site.example/download.html");
 			 }
 		}
+		if(registrationWindow)
+			windowRect = GUI.Window(1, windowRect, DoRegistrationWindow, string.Empty);
 		// Drawn last so the cursor is on top of every screen.
 		GUI.DrawTexture(new Rect(Input.mousePosition.x,Screen.height-Input.mousePosition.y,32,32),cursor);
 	}

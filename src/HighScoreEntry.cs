@@ -1,0 +1,9 @@
+/*
+ * One row of the score table in GameManager.scores.
+ */
+[System.Serializable]
+public struct HighScoreEntry
+{
+	public string name;
+	public int score;
+}
