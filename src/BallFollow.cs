@@ -34,9 +34,10 @@ public class BallFollow : MonoBehaviour
 			height = ball.transform.position.y;
 		else
 			height += constantYScroll*delta;
+		height = Mathf.Max(height, minY);
 		Vector3 pos = transform.position;
 		pos.x = ball.transform.position.x + shake*(Random.value*2-1);
-		pos.y = Mathf.Max(height, minY) + shake*(Random.value*2-1);
+		pos.y = height + shake*(Random.value*2-1);
 		transform.position = pos;
 	}
 
