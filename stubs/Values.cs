@@ -1,6 +1,7 @@
 // Stands in for the engine (UnityEngine): the value types (vectors, rotations, colours, rects, rays),
 // Mathf and Random. Written from what the game's scripts call; headless, no engine behind it.
 using System;
+using System.Globalization;
 
 namespace UnityEngine
 {
@@ -9,7 +10,7 @@ namespace UnityEngine
 		public float x, y;
 		public Vector2(float x, float y) { this.x = x; this.y = y; }
 		public static Vector2 zero => new Vector2(0, 0);
-		public override string ToString() => $"({x:F1}, {y:F1})";
+		public override string ToString() => string.Format(CultureInfo.InvariantCulture, "({0:F1}, {1:F1})", x, y);
 	}
 
 	public struct Vector3
@@ -38,7 +39,7 @@ namespace UnityEngine
 		public static bool operator !=(Vector3 a, Vector3 b) => !(a == b);
 		public override bool Equals(object o) => o is Vector3 v && this == v;
 		public override int GetHashCode() => x.GetHashCode() ^ y.GetHashCode() ^ z.GetHashCode();
-		public override string ToString() => $"({x:F1}, {y:F1}, {z:F1})";
+		public override string ToString() => string.Format(CultureInfo.InvariantCulture, "({0:F1}, {1:F1}, {2:F1})", x, y, z);
 	}
 
 	public struct Quaternion
@@ -99,7 +100,7 @@ namespace UnityEngine
 		}
 		public static Color operator *(Color c, float f) => new Color(c.r * f, c.g * f, c.b * f, c.a * f);
 		public static Color operator +(Color p, Color q) => new Color(p.r + q.r, p.g + q.g, p.b + q.b, p.a + q.a);
-		public override string ToString() => $"RGBA({r:F3}, {g:F3}, {b:F3}, {a:F3})";
+		public override string ToString() => string.Format(CultureInfo.InvariantCulture, "RGBA({0:F3}, {1:F3}, {2:F3}, {3:F3})", r, g, b, a);
 	}
 
 	public struct Rect
