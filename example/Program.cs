@@ -9,21 +9,6 @@ public static class Program
 	static void Show(string step) =>
 		Console.WriteLine($"[{Time.time,6:F2}s] {step}\n          screen: {string.Join(" | ", GUI.shown.Where(t => t != "").Select(t => t.Replace("\n", " ")))}");
 
-	// Presses and releases the mouse at a point given as the GUI counts it (from the top left).
-	static void Click(float x, float y)
-	{
-		Host.MouseDown(x, Screen.height - y);
-		Host.Frame();
-		Host.MouseUp();
-		Host.Frame();
-	}
-
-	static Vector3 OnScreen(Vector3 world)
-	{
-		Vector3 v = Camera.main.WorldToViewportPoint(world);
-		return new Vector3(v.x * Screen.width, v.y * Screen.height, 0);
-	}
-
 	public static void Main()
 	{
 		Host.Reset();
@@ -35,22 +20,16 @@ public static class Program
 
 		Host.Run(5);
 		Show("Five seconds later");
-		Click(Screen.width / 2 - 210 + 70, Screen.height / 2 - 200 + 210);
+		Player.Click(Screen.width / 2 - 210 + 70, Screen.height / 2 - 200 + 210);
 		Show("'Not Yet' pressed");
 
-		Click(Screen.width - 130, Screen.height - 160);
+		Player.Click(Screen.width - 130, Screen.height - 160);
 		var ball = gm.ball;
 		var bubble = (Bubble)UnityEngine.Object.FindObjectOfType(typeof(Bubble));
 		Vector3 at = bubble.transform.position, ballAt = Camera.main.WorldToViewportPoint(ball.transform.position);
 		Show($"Start pressed: ball at {ball.transform.position}, lives {gm.numLives[0]}, energy {gm.energy}; bubble \"{bubble.guiText.text}\" at screen ({at.x:F2}, {at.y:F2}), the ball at ({ballAt.x:F2}, {ballAt.y:F2})");
 
-		Vector3 from = OnScreen(new Vector3(4, 2, 0)), to = OnScreen(new Vector3(-4, 2, 0));
-		Host.MouseDown(from.x, from.y);
-		Host.Frame();
-		Host.MouseMove(to.x, to.y);
-		Host.Frame();
-		Host.MouseUp();
-		Host.Frame();
+		Player.Drag(new Vector3(4, 2, 0), new Vector3(-4, 2, 0));
 		var pad = (JumpPad)UnityEngine.Object.FindObjectOfType(typeof(JumpPad));
 		Console.WriteLine($"[{Time.time,6:F2}s] Paddle dragged from (4, 2) to (-4, 2): at {pad.transform.position}, length {pad.transform.localScale.x:F1}");
 

@@ -79,24 +79,13 @@ public class BallTests : GameTest
 		Assert.False(bubble);
 	}
 
-	void Drag(Vector3 from, Vector3 to)
-	{
-		Vector3 a = OnScreen(from), b = OnScreen(to);
-		Host.MouseDown(a.x, a.y);
-		Host.Frame();
-		Host.MouseMove(b.x, b.y);
-		Host.Frame();
-		Host.MouseUp();
-		Host.Frame();
-	}
-
 	[Fact]
 	public void Job15_DraggingPlacesThePaddle()
 	{
 		Play();
 		var maker = (PadMaker)Object.FindObjectOfType(typeof(PadMaker));
 		var pad = ((JumpPad)Object.FindObjectOfType(typeof(JumpPad))).transform;
-		Drag(new Vector3(4, 2, 0), new Vector3(1, -2, 0));
+		Player.Drag(new Vector3(4, 2, 0), new Vector3(1, -2, 0));
 		Near(0, (new Vector3(4, 2, 0) - pad.position).magnitude);
 		Near(5, pad.localScale.x, 0.05f);
 		Near(53.13f, pad.eulerAngles.z, 0.5f);

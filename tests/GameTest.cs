@@ -70,23 +70,12 @@ public abstract class GameTest
 	/// <summary>The text of the newest speech bubble.</summary>
 	protected static string Said => ((Bubble)UnityEngine.Object.FindObjectsOfType(typeof(Bubble)).LastOrDefault())?.guiText.text;
 
-	/// <summary>Presses and releases the mouse at a point as the GUI counts it (from the top left).</summary>
-	protected static void Click(float x, float y)
-	{
-		Host.MouseDown(x, Screen.height - y);
-		Host.Frame();
-		Host.MouseUp();
-		Host.Frame();
-	}
+	protected static void Click(float x, float y) => Player.Click(x, y);
 
 	/// <summary>Clicks a 100 by 100 button of the registration window at its window position.</summary>
 	protected static void WindowButton(float x, float y) => Click(Screen.width / 2 - 210 + x + 50, Screen.height / 2 - 200 + y + 50);
 
-	protected static Vector3 OnScreen(Vector3 world)
-	{
-		Vector3 v = Camera.main.WorldToViewportPoint(world);
-		return new Vector3(v.x * Screen.width, v.y * Screen.height, 0);
-	}
+	protected static Vector3 OnScreen(Vector3 world) => Player.OnScreen(world);
 
 	/// <summary>Force per mass on the ball in one frame, gravity taken away.</summary>
 	protected Vector3 Push(Action act)
