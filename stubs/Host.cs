@@ -119,7 +119,9 @@ namespace UnityEngine
 			var root = copies[0];
 			root.name = src.name + "(Clone)";
 			root.active = true;
-			if (position.HasValue) { root.transform.position = position.Value; root.transform.rotation = rotation; }
+			root.transform.parentTransform = null;
+			root.transform.position = position ?? src.transform.position;
+			root.transform.rotation = position.HasValue ? rotation : src.transform.rotation;
 			foreach (var g in copies) Enter(g);
 			foreach (var g in copies) foreach (var c in g.components.ToList()) Awake(c);
 			return map[original];

@@ -3,7 +3,10 @@
 // stand-in answers unpaid, so the game stays unregistered. Nothing here grants a registration.
 public static class RegistrationManager
 {
+	// Set only by a granted licence or a paid purchase; neither stand-in grants one.
+#pragma warning disable CS0649
 	static bool registered;
+#pragma warning restore CS0649
 
 	/// <summary>Purchases asked for so far; each was answered unpaid.</summary>
 	public static int purchaseRequests { get; private set; }
