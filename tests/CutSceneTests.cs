@@ -5,13 +5,6 @@ using Xunit;
 
 public class CutSceneTests : GameTest
 {
-	static Animation Animated(string name, string clip)
-	{
-		var g = Make(name, Vector3.zero, typeof(Animation), typeof(AudioSource));
-		g.animation.AddClip(Levels.Clip(clip, 1), clip);
-		return g.animation;
-	}
-
 	bool Talking => ball.GetComponent<Ball>().character.animation.IsPlaying("talk");
 
 	[Fact]
@@ -19,7 +12,8 @@ public class CutSceneTests : GameTest
 	{
 		Play();
 		var end = Make<AmeisenEnde>(Vector3.zero, typeof(BoxCollider), typeof(AudioSource));
-		(end.anim1, end.anim2, end.bubble, end.bubbleHook) = (Animated("gate", "open"), Animated("friend", "fly"), Levels.bubblePrefab, Make("hook", Vector3.zero));
+		(end.anim1, end.anim2, end.bubble, end.bubbleHook) = (Animated("gate", "open").animation, Animated("friend", "fly").animation, Levels.bubblePrefab, Make("hook", Vector3.zero));
+		end.anim2.gameObject.AddComponent<AudioSource>();
 		Trigger(end, ball);
 		Assert.True(ball.rigidbody.isKinematic);
 		Assert.Equal(new Vector3(-448, 102, 0), ball.transform.position);
@@ -37,7 +31,7 @@ public class CutSceneTests : GameTest
 		Play();
 		var sky = Camera.main.gameObject.AddComponent<Skybox>();
 		var talk = Make<CrystalTalk>(Vector3.zero, typeof(BoxCollider));
-		(talk.chatPos, talk.chatPartner, talk.bubble, talk.bubbleHook) = (Make("seat", new Vector3(5, 5, 0)).transform, Animated("friend", "talk").gameObject, Levels.bubblePrefab, Make("hook", Vector3.zero));
+		(talk.chatPos, talk.chatPartner, talk.bubble, talk.bubbleHook) = (Make("seat", new Vector3(5, 5, 0)).transform, Animated("friend", "talk"), Levels.bubblePrefab, Make("hook", Vector3.zero));
 		Assert.Equal(0.8f, sky.material.GetColor("_Tint").r);
 		Trigger(talk, ball);
 		Assert.Equal(new Vector3(5, 5, 0), ball.transform.position);
@@ -56,7 +50,7 @@ public class CutSceneTests : GameTest
 		Play();
 		var sky = Camera.main.gameObject.AddComponent<Skybox>();
 		var spawn = Make<SpawnUFO>(Vector3.zero, typeof(BoxCollider), typeof(AudioSource));
-		(spawn.chatPos, spawn.chatPartner, spawn.bubble, spawn.bubbleHook) = (Make("seat", new Vector3(5, 5, 0)).transform, Animated("friend", "talk").gameObject, Levels.bubblePrefab, Make("hook", Vector3.zero));
+		(spawn.chatPos, spawn.chatPartner, spawn.bubble, spawn.bubbleHook) = (Make("seat", new Vector3(5, 5, 0)).transform, Animated("friend", "talk"), Levels.bubblePrefab, Make("hook", Vector3.zero));
 		spawn.ufo = Host.Prefab(() => Make<ufo>(Vector3.zero).gameObject);
 		spawn.ufoPos = new Vector3(0, 30, 0);
 		Trigger(spawn, ball);

@@ -65,6 +65,14 @@ public abstract class GameTest
 	protected static T Make<T>(Vector3 position, params Type[] more) where T : Component =>
 		Make(typeof(T).Name, position, more.Append(typeof(T)).ToArray()).GetComponent<T>();
 
+	/// <summary>An object with an Animation holding the named clips, one second each.</summary>
+	protected static GameObject Animated(string name, params string[] clips)
+	{
+		var g = Make(name, Vector3.zero, typeof(Animation));
+		foreach (var clip in clips) g.animation.AddClip(Levels.Clip(clip, 1), clip);
+		return g;
+	}
+
 	protected static void Trigger(Component target, GameObject other, string message = "OnTriggerEnter") => Host.Send(target.gameObject, message, other.collider);
 
 	/// <summary>The text of the newest speech bubble.</summary>

@@ -5,13 +5,6 @@ using Xunit;
 
 public class SwitchTests : GameTest
 {
-	static GameObject Animated(string name, params string[] clips)
-	{
-		var g = Make(name, Vector3.zero, typeof(Animation));
-		foreach (var clip in clips) g.animation.AddClip(Levels.Clip(clip, 1), clip);
-		return g;
-	}
-
 	static void Parent(GameObject child, GameObject parent) => child.transform.parent = parent.transform;
 
 	[Fact]
