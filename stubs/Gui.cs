@@ -20,7 +20,6 @@ namespace UnityEngine
 		public static Vector3 mousePosition;
 		public static bool GetKey(string name) => held.Contains(name);
 		public static bool GetKeyDown(string name) => down.Contains(name);
-		public static bool GetMouseButton(int button) => button == 0 && mouseHeld;
 		public static bool GetMouseButtonDown(int button) => button == 0 && mouseDown;
 		internal static void EndFrame() { down.Clear(); mouseDown = mouseUp = false; typed = ""; }
 		internal static void Clear() { EndFrame(); held.Clear(); mouseHeld = false; mousePosition = Vector3.zero; }
