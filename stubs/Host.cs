@@ -60,7 +60,7 @@ namespace UnityEngine
 			Physics.gravity = new Vector3(0, -9.81f, 0); Physics.ignored.Clear();
 			Input.Clear(); mouseTarget = null; GUI.Clear(); PlayerPrefs.DeleteAll();
 			Screen.width = 1024; Screen.height = 768; Screen.showCursor = true;
-			SystemInfo.graphicsMemorySize = 256; SystemInfo.graphicsDeviceVendor = ""; AudioSource.playedAtPoint.Clear();
+			SystemInfo.graphicsMemorySize = 256; SystemInfo.graphicsDeviceVendor = ""; AudioSource.playedAtPoint.Clear(); AudioListener.volume = 1;
 		}
 
 		/// <summary>Makes a prefab: the objects that build creates stay outside the scene.</summary>

@@ -13,6 +13,7 @@ public class SessionTests : GameTest
 		PlayerPrefs.SetString("names0", "Ann");
 		PlayerPrefs.SetInt("scores0", 50);
 		PlayerPrefs.SetInt("musicEnable", 0);
+		PlayerPrefs.SetFloat("volume", 0.25f);
 		Application.LoadLevel(0);
 		Frames(3);
 		gm = GameManager.singleton;
@@ -24,6 +25,7 @@ public class SessionTests : GameTest
 		Assert.Equal(("Ann", 50), (gm.scores[0].name, gm.scores[0].score));
 		Assert.Equal(("Nobody", 0), (gm.scores[9].name, gm.scores[9].score));
 		Assert.False(gm.musicEnable);
+		Assert.Equal(0.25f, AudioListener.volume);
 		Assert.Contains("Register\nin-game", GUI.shown);
 	}
 
