@@ -6,8 +6,13 @@ using UnityEngine;
 
 public static class Program
 {
-	static void Show(string step) =>
-		Console.WriteLine($"[{Time.time,6:F2}s] {step}\n          screen: {string.Join(" | ", GUI.shown.Where(t => t != "").Select(t => t.Replace("\n", " ")))}");
+	// Prints the step, then the texts on screen: the GUI's labels and buttons and the HUD's timer.
+	static void Show(string step)
+	{
+		var timer = (Timer)UnityEngine.Object.FindObjectOfType(typeof(Timer));
+		var texts = GUI.shown.Append(timer ? timer.guiText.text : "").Where(t => t != "").Select(t => t.Replace("\n", " "));
+		Console.WriteLine($"[{Time.time,6:F2}s] {step}" + (texts.Any() ? "\n          screen: " + string.Join(" | ", texts) : ""));
+	}
 
 	public static void Main()
 	{
@@ -44,7 +49,7 @@ public static class Program
 		Console.WriteLine($"[{Time.time,6:F2}s] Bounce: height {before.y:F2}, velocity {beforeVelocity} -> height {ball.transform.position.y:F2}, velocity {body.velocity}, jumpCount {pad.jumpCount}");
 
 		for (int i = 0; i < 200 && gm.score == 0; i++) Host.Frame();
-		Console.WriteLine($"[{Time.time,6:F2}s] Coin: height {ball.transform.position.y:F2}, score {gm.score}, coins {gm.levelCoins}");
+		Show($"Coin: height {ball.transform.position.y:F2}, score {gm.score}, coins {gm.levelCoins}");
 
 		for (int i = 0; i < 200 && gm.isPlaying; i++) Host.Frame();
 		bubble = (Bubble)UnityEngine.Object.FindObjectOfType(typeof(Bubble));
