@@ -159,7 +159,7 @@ namespace UnityEngine
 		public Quaternion localRotation = Quaternion.identity;
 		public Vector3 localScale = Vector3.one;
 
-		Vector3 lossyScale => parentTransform == null ? localScale : Vector3.Scale(parentTransform.lossyScale, localScale);
+		internal Vector3 lossyScale => parentTransform == null ? localScale : Vector3.Scale(parentTransform.lossyScale, localScale);
 		public Vector3 position
 		{
 			get => parentTransform == null ? localPosition : parentTransform.TransformPoint(localPosition);

@@ -40,7 +40,7 @@ namespace UnityEngine
 				return null;
 			}
 		}
-		internal Vector3 extents { get { Vector3 s = transform.localScale; for (Transform t = transform.parent; t != null; t = t.parent) s = Vector3.Scale(s, t.localScale); return new Vector3(Mathf.Abs(s.x), Mathf.Abs(s.y), Mathf.Abs(s.z)) * 0.5f; } }
+		internal Vector3 extents { get { Vector3 s = transform.lossyScale; return new Vector3(Mathf.Abs(s.x), Mathf.Abs(s.y), Mathf.Abs(s.z)) * 0.5f; } }
 		internal bool Overlaps(Collider o)
 		{
 			Vector3 d = transform.position - o.transform.position, e = extents + o.extents;
