@@ -64,7 +64,7 @@ public class AnimateWhileClose : MonoBehaviour
 		return;
 	}
 
-	public void OnBecameInVisible()
+	public void OnBecameInvisible()
 	{
 		if (this.animation.isPlaying)
 		{

@@ -1,6 +1,7 @@
 /*
  * The speech bubble: shows its text (the GUIText on its object) at the hook object's place on
- * screen, counts timeToLive down and removes itself once the time has run out or the hook is gone.
+ * screen, counts timeToLive down and removes itself once the time has run out; once the hook is gone
+ * it stays where the hook last was.
  */
 using UnityEngine;
 
@@ -18,11 +19,12 @@ public class Bubble : MonoBehaviour
 	public void Update()
 	{
 		timeToLive -= Time.deltaTime;
-		if (timeToLive <= 0 || !hookObject)
+		if (timeToLive <= 0)
 		{
 			Destroy(gameObject);
 			return;
 		}
-		transform.position = Camera.main.WorldToViewportPoint(hookObject.transform.position);
+		if (hookObject)
+			transform.position = Camera.main.WorldToViewportPoint(hookObject.transform.position);
 	}
 }

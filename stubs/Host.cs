@@ -245,6 +245,7 @@ namespace UnityEngine
 			Dispatch("Update");
 			Resume(false);
 			Dispatch("LateUpdate");
+			Visibility();
 			GUI.Clear();
 			Dispatch("OnGUI");
 			Input.EndFrame();
@@ -271,6 +272,20 @@ namespace UnityEngine
 			Time.levelStart = Time.now;
 			levels[level]();
 			Broadcast("OnLevelWasLoaded", level);
+		}
+
+		/// <summary>A renderer whose position comes into or leaves the main camera's view tells its object.</summary>
+		static void Visibility()
+		{
+			Camera cam = Camera.main;
+			foreach (var r in Live().SelectMany(g => g.components.OfType<Renderer>()).ToList())
+			{
+				Vector3 v = cam ? cam.WorldToViewportPoint(r.transform.position) : Vector3.zero;
+				bool seen = r.enabled && v.z > 0 && v.x >= 0 && v.x <= 1 && v.y >= 0 && v.y <= 1;
+				if (seen == r.visible) continue;
+				r.visible = seen;
+				Send(r.gameObject, seen ? "OnBecameVisible" : "OnBecameInvisible");
+			}
 		}
 
 		static void Triggers()

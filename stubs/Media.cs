@@ -120,6 +120,8 @@ namespace UnityEngine
 	public class Renderer : Component
 	{
 		Material shared, own;
+		/// <summary>In the main camera's view at the last frame; the host sends OnBecameVisible and OnBecameInvisible when it changes.</summary>
+		[System.NonSerialized] internal bool visible;
 		public bool enabled = true, castShadows = true;
 		public Material sharedMaterial { get => own ?? (shared = shared ?? new Material()); set { shared = value; own = null; } }
 		/// <summary>The renderer's own copy of its material, made on first use.</summary>

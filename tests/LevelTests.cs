@@ -127,6 +127,16 @@ public class LevelTests : GameTest
 		Until(() => Script.enabled, 0.5f);
 		Assert.True(GameObject.Find("ShowPath"));
 		Assert.InRange(ball.rigidbody.velocity.y, 9, 10);
+		var back = Make<Beschleunigungsrohr2>(Vector3.zero, typeof(BoxCollider), typeof(MeshFilter));
+		back.GetComponent<MeshFilter>().mesh = tube.GetComponent<MeshFilter>().mesh;
+		back.startPos = 1;
+		back.v = 50;
+		back.reverse = true;
+		Trigger(back, ball);
+		Host.Frame();
+		Assert.InRange(ball.transform.position.x, 1, 2);
+		Until(() => Script.enabled, 0.5f);
+		Assert.InRange(ball.transform.position.x, 7, 8);
 	}
 
 	[Fact]
@@ -192,6 +202,7 @@ public class LevelTests : GameTest
 		press.press = Make("press", new Vector3(0, 5, 0)).transform;
 		press.minY = -1;
 		press.maxY = 1;
+		gm.numLives[0] = 2;
 		Trigger(press, ball, "OnTriggerStay");
 		Host.Run(0.1f);
 		Assert.True(ball);
@@ -199,6 +210,10 @@ public class LevelTests : GameTest
 		Trigger(press, ball, "OnTriggerStay");
 		Host.Frame();
 		Assert.Equal("Oh, No!!!", Said);
+		Trigger(press, ball, "OnTriggerStay");
+		Host.Run(2.1f);
+		Assert.Equal(1, gm.numLives[0]);
+		Assert.True(gm.isPlaying);
 	}
 
 	[Fact]

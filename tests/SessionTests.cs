@@ -136,6 +136,7 @@ public class SessionTests : GameTest
 		Assert.Equal("Bye", Said);
 		Host.Run(0.1f);
 		Assert.False(ball);
+		Assert.Equal("Bye", Said);
 		Assert.True(gm.isPlaying);
 		Host.Run(2);
 		Assert.False(gm.isPlaying);

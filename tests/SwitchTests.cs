@@ -164,6 +164,16 @@ public class SwitchTests : GameTest
 		close.transform.position += new Vector3(50, 0, 0);
 		Host.Frame();
 		Assert.False(close.animation.isPlaying);
+		var statue = Animated("statue", "wave");
+		statue.AddComponent<MeshRenderer>();
+		statue.AddComponent<AnimateWhileClose>();
+		statue.animation.wrapMode = WrapMode.Loop;
+		statue.transform.position = ball.transform.position;
+		Frames(2);
+		Assert.True(statue.animation.isPlaying);
+		statue.transform.position += new Vector3(1000, 0, 0);
+		Host.Frame();
+		Assert.False(statue.animation.isPlaying);
 	}
 
 	[Fact]
