@@ -33,8 +33,8 @@ public class CapturedFriend : MonoBehaviour
         ((ParticleEmitter)GetComponentInChildren(typeof(ParticleEmitter))).minEmission = 100;
         ((ParticleEmitter)GetComponentInChildren(typeof(ParticleEmitter))).maxEmission = 100;
         yield return new WaitForSeconds(2);
-        UnityEngine.Object.Destroy(GetComponentInChildren(typeof(SkinnedMeshRenderer)));
-        UnityEngine.Object.Destroy(GetComponentInChildren(typeof(SkinnedMeshRenderer)));
+        foreach (Component smr in GetComponentsInChildren(typeof(SkinnedMeshRenderer)))
+            UnityEngine.Object.Destroy(smr);
         ((ParticleEmitter)GetComponentInChildren(typeof(ParticleEmitter))).minEmission = 0;
         ((ParticleEmitter)GetComponentInChildren(typeof(ParticleEmitter))).maxEmission = 0;
         yield return new WaitForSeconds(2);

@@ -103,12 +103,16 @@ public class Cannon : UnityEngine.MonoBehaviour
                 }
                 if (removePaddle) {
                     object o = UnityEngine.Object.FindObjectOfType(typeof(JumpPad));
-                    UnityEngine.Vector3 v = new UnityEngine.Vector3(1000, 1000, 1000);
-                    object o1 = Boo.Lang.Runtime.RuntimeServices.GetProperty(o, "transform");
-                    Boo.Lang.Runtime.RuntimeServices.SetProperty(o1, "position", v);
-                    UnityScript.Lang.UnityRuntimeServices.PropagateValueTypeChanges(new UnityScript.Lang.UnityRuntimeServices.ValueTypeChange[]{new UnityScript.Lang.UnityRuntimeServices.MemberValueTypeChange(o, "transform", o1)});
-                    deactivePadMaker.startPos = new UnityEngine.Vector3(1000, 1000, 1000);
-                    deactivePadMaker.endPos = new UnityEngine.Vector3(1000, 1000, 1000);
+                    if (o != null) {
+                        UnityEngine.Vector3 v = new UnityEngine.Vector3(1000, 1000, 1000);
+                        object o1 = Boo.Lang.Runtime.RuntimeServices.GetProperty(o, "transform");
+                        Boo.Lang.Runtime.RuntimeServices.SetProperty(o1, "position", v);
+                        UnityScript.Lang.UnityRuntimeServices.PropagateValueTypeChanges(new UnityScript.Lang.UnityRuntimeServices.ValueTypeChange[]{new UnityScript.Lang.UnityRuntimeServices.MemberValueTypeChange(o, "transform", o1)});
+                    }
+                    if (deactivePadMaker) {
+                        deactivePadMaker.startPos = new UnityEngine.Vector3(1000, 1000, 1000);
+                        deactivePadMaker.endPos = new UnityEngine.Vector3(1000, 1000, 1000);
+                    }
                 }
                 UnityEngine.Screen.showCursor = true;
             }
@@ -136,12 +140,16 @@ public class Cannon : UnityEngine.MonoBehaviour
                 }
                 PadMaker.clickPlane.active = false;
             }
-            if (UnityEngine.Input.GetMouseButtonDown(0)){ 
-                StartCoroutine(self_.ShootCannon());
-            }
         }
         else if (base.particleEmitter != null){ 
             base.particleEmitter.emit = false;
+        }
+    }
+    public void Update()
+    {
+        Cannon self_ = this;
+        if (capturedBall != null && UnityEngine.Input.GetMouseButtonDown(0)){ 
+            StartCoroutine(self_.ShootCannon());
         }
     }
     public void Main()

@@ -37,6 +37,7 @@ public class LivesAndEnergy : UnityEngine.MonoBehaviour {
 				}
 			}
 			energyObjects = new UnityEngine.GameObject[n_energy];
+			curEActive = -1;
 			for (int i = 0; i < n_energy; i++) {
 				energyObjects[i] = (UnityEngine.GameObject)UnityEngine.Object.Instantiate(energyObject);
 				energyObjects[i].transform.parent = transform;

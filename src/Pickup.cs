@@ -86,7 +86,7 @@ public class Pickup : MonoBehaviour
                     float time = UnityEngine.Time.timeSinceLevelLoad;
                     // A coin less than 2 seconds after the stored whole second extends the streak;
                     // otherwise the count resets to zero.
-                    if (time - Pickup.lastCoin < 2)
+                    if (time - Pickup.lastCoin < 2 && time >= Pickup.lastCoin)
                     {
                         Pickup.numCoins = checked (Pickup.numCoins + 1);
                         // Pitch is 1.05 raised to PingPong(count, 10) + 1, so it climbs and then

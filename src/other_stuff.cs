@@ -213,7 +213,7 @@ public class DamageObject : UnityEngine.MonoBehaviour
     }
     public void OnCollisionEnter(UnityEngine.Collision collisionInfo)
     {
-        if (!Boo.Lang.Runtime.RuntimeServices.EqualityOperator(collisionInfo.rigidbody.GetComponent(typeof(Ball)), null)) {
+        if (collisionInfo.rigidbody != null && !Boo.Lang.Runtime.RuntimeServices.EqualityOperator(collisionInfo.rigidbody.GetComponent(typeof(Ball)), null)) {
             object gam = UnityEngine.Object.FindObjectOfType(typeof(GameManager));
             UnityScript.Lang.UnityRuntimeServices.Invoke(gam, "HurtBall", new object[0], typeof(UnityEngine.MonoBehaviour));
             if (animate){ 

@@ -190,6 +190,12 @@ public class BallTests : GameTest
 		Near(0, (cannon.transform.right * 50 - ball.rigidbody.velocity).magnitude, 0.5f);
 		Host.Run(0.2f);
 		Assert.True(GameObject.Find("PadMaker"));
+		// A level without a paddle maker or paddle still lets the cannon catch.
+		Object.Destroy(GameObject.Find("PadMaker"));
+		Object.Destroy(GameObject.Find("Paddle"));
+		Host.Frame();
+		Trigger(cannon, ball);
+		Assert.Same(ball, cannon.capturedBall);
 	}
 }
 
