@@ -54,9 +54,9 @@ public class Ball : MonoBehaviour
     public virtual void Jump()
     {
         this.transform.rotation = UnityEngine.Quaternion.Euler(0, 180, 0);
-        UnityEngine.Vector3 _localInit = this.rigidbody.velocity;
-        _localInit.y = this.rigidbody.velocity.y + 10.0F;
-        this.rigidbody.velocity = _localInit;
+        UnityEngine.Vector3 velocity = this.rigidbody.velocity;
+        velocity.y = this.rigidbody.velocity.y + 10.0F;
+        this.rigidbody.velocity = velocity;
         this.character.animation.Play();
         this.audio.clip = this.jumpSound;
         this.audio.Play();
@@ -104,8 +104,8 @@ public class Ball : MonoBehaviour
         this.collNormal = collision.contacts[0].normal;
         object objectSoundSurface = UnityRuntimeServices.Invoke(collision.collider, "GetComponent", new object[] { typeof(ObjectSoundSurface)}, typeof(UnityEngine.MonoBehaviour));
         UnityEngine.AudioClip clip = this.hitSound;
-        float minVelo = (float)4;
-        float maxVelo = (float)22;
+        float minVelo = 4;
+        float maxVelo = 22;
         if (!Boo.Lang.Runtime.RuntimeServices.EqualityOperator(objectSoundSurface, null))
         {
             clip = ((UnityEngine.AudioClip)(Boo.Lang.Runtime.RuntimeServices.Coerce(Boo.Lang.Runtime.RuntimeServices.GetProperty(objectSoundSurface, "collisionSound"), typeof(UnityEngine.AudioClip))));
@@ -126,21 +126,18 @@ public class Ball : MonoBehaviour
 
     public virtual void Update()
     {
-        Ball self_ = this;
         this.rigidbody.WakeUp();
         this.coll = this.collthisframe;
         this.collthisframe = false;
         if (!this.rigidbody.isKinematic)
         {
-            int _localInit = 0;
-            UnityEngine.Vector3 _localInit1 = this.rigidbody.velocity;
-            _localInit1.z = ((float)(_localInit));
-            this.rigidbody.velocity = _localInit1;
+            UnityEngine.Vector3 velocity = this.rigidbody.velocity;
+            velocity.z = 0;
+            this.rigidbody.velocity = velocity;
         }
-        int _localInit2 = 0;
-        UnityEngine.Vector3 _localInit3 = this.transform.position;
-        _localInit3.z = ((float)(_localInit2));
-        this.transform.position = _localInit3;
+        UnityEngine.Vector3 position = this.transform.position;
+        position.z = 0;
+        this.transform.position = position;
         if (GameManager.singleton.damageSafety)
         {
             this.invincibleSphere.active = true;
@@ -158,7 +155,7 @@ public class Ball : MonoBehaviour
                 this.idleTime += UnityEngine.Time.deltaTime;
                 if (this.idleTime > 1)
                 {
-                    self_.Jump();
+                    this.Jump();
                     this.idleTime = 0;
                 }
                 return;
@@ -169,21 +166,20 @@ public class Ball : MonoBehaviour
 
     public virtual void Hurt()
     {
-        Ball self_ = this;
         if (this.bloodParticles != null)
             this.bloodParticles.Emit();
-        int _switch_discriminator = GameManager.singleton.language;
-        if (_switch_discriminator == 0)
+        int language = GameManager.singleton.language;
+        if (language == 0)
         {
-            self_.Say("That hurt!", 1.0F);
+            this.Say("That hurt!", 1.0F);
         }
-        else if (_switch_discriminator == 1)
+        else if (language == 1)
         {
-            self_.Say("Autsch!", 1.0F);
+            this.Say("Autsch!", 1.0F);
         }
-        else if (_switch_discriminator == 2)
+        else if (language == 2)
         {
-            self_.Say("Aille! a fait mal!", 1.0F);
+            this.Say("Aille! a fait mal!", 1.0F);
         }
         this.audio.clip = this.hurtSound;
         this.audio.Play();
@@ -208,8 +204,7 @@ public class Ball : MonoBehaviour
 
     public virtual void Say(string text)
     {
-        Ball self_ = this;
-        self_.Say(text, 1.0F);
+        this.Say(text, 1.0F);
     }
 
     public virtual void Main()

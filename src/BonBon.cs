@@ -10,13 +10,12 @@ public class BonBon : MonoBehaviour {
 	public GameObject coin;
 	
 	public IEnumerator OnCollisionEnter () {
-		GameObject m_cloned = (GameObject)Instantiate(this.coin, transform.position, Quaternion.identity);
+		Instantiate(this.coin, transform.position, Quaternion.identity);
 		Destroy(collider);
 		Destroy(renderer);
 		Component trails = transform.parent.GetComponentInChildren(typeof(ParticleEmitter));
 		if (trails) {
-		    Vector3 launchpos;
-		    trails.transform.position = launchpos = transform.position;
+		    trails.transform.position = transform.position;
 		    ((ParticleEmitter)trails).Emit(250);
 		}
 		if (audio) audio.Play();

@@ -90,11 +90,10 @@ public class Cannon : UnityEngine.MonoBehaviour
     }
     public void OnTriggerEnter(UnityEngine.Collider other)
     {
-        Cannon self_ = this;
         if (Boo.Lang.Runtime.RuntimeServices.ToBool(other.GetComponent(typeof(Ball))) && !capturedBall) {
             capturedBall = other.gameObject;
             if (shootInstantly){ 
-                StartCoroutine(self_.ShootCannon());
+                StartCoroutine(ShootCannon());
             }
             else {
                 deactivePadMaker = (PadMaker) UnityEngine.Object.FindObjectOfType(typeof(PadMaker));
@@ -120,12 +119,11 @@ public class Cannon : UnityEngine.MonoBehaviour
     }
     public void FixedUpdate()
     {
-        Cannon self_ = this;
         if (capturedBall != null) {
             if (base.particleEmitter != null){ 
                 base.particleEmitter.emit = true;
             }
-            self_.HoldBall();
+            HoldBall();
             if (allowAim) {
                 PadMaker.clickPlane.active = true;
                 UnityEngine.Ray ray = UnityEngine.Camera.main.ScreenPointToRay(UnityEngine.Input.mousePosition);
@@ -147,9 +145,8 @@ public class Cannon : UnityEngine.MonoBehaviour
     }
     public void Update()
     {
-        Cannon self_ = this;
         if (capturedBall != null && UnityEngine.Input.GetMouseButtonDown(0)){ 
-            StartCoroutine(self_.ShootCannon());
+            StartCoroutine(ShootCannon());
         }
     }
     public void Main()

@@ -20,8 +20,7 @@ public class ChrystalSwitch : MonoBehaviour
 
 	public void OnLevelWasLoaded ()
 	{
-		var switchToReset = this;
-		switchToReset.DeActivate();
+		DeActivate();
 	}
 
 	public IEnumerator OnCollisionEnter(Collision coll)

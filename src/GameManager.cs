@@ -445,8 +445,7 @@ public class GameManager : MonoBehaviour {
 	public IEnumerator FinishLevel(){
 		stickyPaddle = false;
 		GameObject animation = Instantiate(endAnimation) as GameObject;
-		Transform par = Camera.main.transform;
-		animation.transform.parent = par;
+		animation.transform.parent = Camera.main.transform;
 		animation.transform.localPosition = Vector3.zero;
 		animation.transform.localRotation = Quaternion.identity;
 		Destroy((Camera.main.GetComponent(typeof(BallFollow)) as BallFollow));

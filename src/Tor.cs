@@ -63,8 +63,7 @@ public class Tor : MonoBehaviour
             yield return new WaitForSeconds(0.3f);
             GameManager.singleton.stickyPaddle = false;
             ((Component)capturedBall).rigidbody.isKinematic = false;
-            Vector3 evt = (transform.up - 0.5f * transform.right) * 20;
-            ((Component)capturedBall).rigidbody.velocity = evt;
+            ((Component)capturedBall).rigidbody.velocity = (transform.up - 0.5f * transform.right) * 20;
             capturedBall = null;
         }
 

@@ -43,12 +43,10 @@ public class CollideDestructor : UnityEngine.MonoBehaviour
     public static float blockTime = 1f*-1;
     public void OnCollisionEnter(UnityEngine.Collision coll)
     {
-        CollideDestructor self_ = this;
-        self_.OnTriggerEnter((UnityEngine.Collider) Boo.Lang.Runtime.RuntimeServices.Coerce(coll.collider, typeof(UnityEngine.Collider)));
+        OnTriggerEnter((UnityEngine.Collider) Boo.Lang.Runtime.RuntimeServices.Coerce(coll.collider, typeof(UnityEngine.Collider)));
     }
     public void OnTriggerEnter(UnityEngine.Collider coll)
     {
-        CollideDestructor self_ = this;
         if (!(UnityEngine.Time.time<CollideDestructor.blockTime) && !Boo.Lang.Runtime.RuntimeServices.EqualityOperator(coll.GetComponent(typeof(Ball)), null)) {
             if (base.rigidbody != null) {
                 base.rigidbody.isKinematic = false;
@@ -81,7 +79,7 @@ public class CollideDestructor : UnityEngine.MonoBehaviour
                 UnityScript.Lang.UnityRuntimeServices.Update(iterator0, myAnimation);
             }
             if (destroyCollider){ 
-                UnityEngine.Object.Destroy((UnityEngine.Object) Boo.Lang.Runtime.RuntimeServices.Coerce(self_.collider, typeof(UnityEngine.Object)));
+                UnityEngine.Object.Destroy((UnityEngine.Object) Boo.Lang.Runtime.RuntimeServices.Coerce(base.collider, typeof(UnityEngine.Object)));
             }
             if (base.audio != null){ 
                 base.audio.Play();
@@ -263,12 +261,8 @@ public class FixZ : UnityEngine.MonoBehaviour
     }
     public void Update()
     {
-        int zValue = 0;
         UnityEngine.Vector3 v3Pos = base.transform.position;
-        float ZZVariable = zValue;
-        UnityEngine.Vector3 v3Pos2 = v3Pos;
-        v3Pos2.z = ZZVariable;
-        v3Pos = v3Pos2;
+        v3Pos.z = 0;
         base.transform.position = v3Pos;
     }
     public void Main()
@@ -423,8 +417,7 @@ public class MultiString
     public string GetString()
     {
         if (strs != null && ((System.Array) strs).Length>GameManager.singleton.language) {
-            string[] array = strs;
-            return array[Boo.Lang.Runtime.RuntimeServices.NormalizeArrayIndex((System.Array) array, GameManager.singleton.language)];
+            return strs[Boo.Lang.Runtime.RuntimeServices.NormalizeArrayIndex(strs, GameManager.singleton.language)];
         }
         else {
             return null;

@@ -93,12 +93,12 @@ public class SpawnUFO : MonoBehaviour {
 			}
 		}
 		if (pathWasDeactivated == false) {
-			var language1 = GameManager.singleton.language;
-			if (language1 == 0) {
+			language = GameManager.singleton.language;
+			if (language == 0) {
 				UnityRuntimeServices.Invoke(RuntimeServices.Invoke(bubble1, "GetComponent", new object[]{typeof(Bubble)}), "SetText", new object[]{"Space aliens are abducting our people!"}, typeof(MonoBehaviour));
-			} else if (language1 == 1) {
+			} else if (language == 1) {
 				UnityRuntimeServices.Invoke(RuntimeServices.Invoke(bubble1, "GetComponent", new object[]{typeof(Bubble)}), "SetText", new object[]{"Aliens entführen unsere Freunde"}, typeof(MonoBehaviour));
-			} else if (language1 == 2) {
+			} else if (language == 2) {
 				UnityRuntimeServices.Invoke(RuntimeServices.Invoke(bubble1, "GetComponent", new object[]{typeof(Bubble)}), "SetText", new object[]{"Des extra-terrestres kidnappent nos amis!"}, typeof(MonoBehaviour));
 			}
 			{
@@ -114,12 +114,12 @@ public class SpawnUFO : MonoBehaviour {
 			}
 		}
 		if (RuntimeServices.ToBool(bubble1)) {
-			var language2 = GameManager.singleton.language;
-			if (language2 == 0) {
+			language = GameManager.singleton.language;
+			if (language == 0) {
 				UnityRuntimeServices.Invoke(RuntimeServices.Invoke(bubble1, "GetComponent", new object[]{typeof(Bubble)}), "SetText", new object[]{"You must seek safety! Escape to the right."}, typeof(MonoBehaviour));
-			} else if (language2 == 1) {
+			} else if (language == 1) {
 				UnityRuntimeServices.Invoke(RuntimeServices.Invoke(bubble1, "GetComponent", new object[]{typeof(Bubble)}), "SetText", new object[]{"Schnell, bringe dich in Sicherheit! Flüchte nach rechts!"}, typeof(MonoBehaviour));
-			} else if (language2 == 2) {
+			} else if (language == 2) {
 				UnityRuntimeServices.Invoke(RuntimeServices.Invoke(bubble1, "GetComponent", new object[]{typeof(Bubble)}), "SetText", new object[]{"Vite - sauve toi à droite"}, typeof(MonoBehaviour));
 			}
 		}
@@ -135,12 +135,12 @@ public class SpawnUFO : MonoBehaviour {
 			}
 		}
 		if (pathWasDeactivated == false) {
-			var language3 = GameManager.singleton.language;
-			if (language3 == 0) {
+			language = GameManager.singleton.language;
+			if (language == 0) {
 				UnityRuntimeServices.Invoke(RuntimeServices.Invoke(bubble1, "GetComponent", new object[]{typeof(Bubble)}), "SetText", new object[]{"Here they come!\nMove Fast!!!"}, typeof(MonoBehaviour));
-			} else if (language3 == 1) {
+			} else if (language == 1) {
 				UnityRuntimeServices.Invoke(RuntimeServices.Invoke(bubble1, "GetComponent", new object[]{typeof(Bubble)}), "SetText", new object[]{"Da kommen Sie! Schnell, beeil Dich! Im Baumstamm bist du sicher!"}, typeof(MonoBehaviour));
-			} else if (language3 == 2) {
+			} else if (language == 2) {
 				UnityRuntimeServices.Invoke(RuntimeServices.Invoke(bubble1, "GetComponent", new object[]{typeof(Bubble)}), "SetText", new object[]{"Ils arrivent! Grouille! Dans le tronc d'arbre tu es en sécurité."}, typeof(MonoBehaviour));
 			}
 			{
