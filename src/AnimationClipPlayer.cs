@@ -22,7 +22,7 @@ public class AnimationClipPlayer : MonoBehaviour
 				this.audio.Play();
 			}
 			animationObject.animation.CrossFade(clipID, 0.1f);
-			yield return new WaitForSeconds(((float)animationObject.animation[clipID].clip.length));
+			yield return new WaitForSeconds(animationObject.animation[clipID].clip.length);
 			animationObject.animation.Play();
 		}
 		yield break;

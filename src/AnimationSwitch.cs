@@ -18,7 +18,7 @@ public class AnimationSwitch : MonoBehaviour
 
 	public void OnCollisionEnter(Collision coll)
 	{
-		OnTriggerEnter((Collider)RuntimeServices.Coerce(coll.collider, typeof(Collider)));
+		OnTriggerEnter(coll.collider);
 	}
 
 	public void OnTriggerEnter(Collider other)

@@ -49,7 +49,7 @@ public class BallReleaseWhileTouching : MonoBehaviour
 	public void Update()
 	{
 		release -= Time.deltaTime;
-		if ((!RuntimeServices.EqualityOperator(obj, null)) && (!(release > ((float)0))))
+		if ((!RuntimeServices.EqualityOperator(obj, null)) && (!(release > 0)))
 		{
 			RuntimeServices.SetProperty(obj, "enabled", true);
 			obj = null;

@@ -47,8 +47,8 @@ public class Beschleunigungsrohr2 : MonoBehaviour {
 				balltrans.rigidbody.velocity = balltrans.rigidbody.velocity + ejectVelo;
 				balltrans.position = balltrans.position + ejectPos;
 			} else {
-				if (reverse) curRing = (int)(maxpos - curRing + (startPos - 2) * ringvertices);
-				curRing = (int)(maxpos - 1 - curRing);
+				if (reverse) curRing = maxpos - curRing + (startPos - 2) * ringvertices;
+				curRing = maxpos - 1 - curRing;
 				Vector3 firstRing = Vector3.zero;
 				for (int i = 0; i < ringvertices; i++) firstRing += mesh.vertices[curRing - i];
 				firstRing *= 1f/ringvertices;

@@ -19,7 +19,7 @@ public class Bouncer : MonoBehaviour
 		{
 			Vector3 normal = -(coll.contacts[0].normal);
 			normal.z = 0;
-			coll.rigidbody.velocity = coll.rigidbody.velocity + (((float)velo) * normal.normalized);
+			coll.rigidbody.velocity = coll.rigidbody.velocity + (velo * normal.normalized);
 			if (this.particleEmitter != null)
 			{
 				this.particleEmitter.Emit(80);

@@ -16,7 +16,7 @@ public class CapturedFriend : MonoBehaviour
     public IEnumerator TriggerFunc()
     {
         activated = true;
-        if ((bool)audio)
+        if (audio)
         {
             audio.Play();
         }

@@ -27,13 +27,13 @@ public class CameraScroller : MonoBehaviour
 		{
 			if ((this.entered * (other.transform.position.y - this.transform.position.y)) < 0)
 			{
-				if (((other.transform.position.y > this.transform.position.y) && (!RuntimeServices.EqualityOperator(((Component)UnityEngine.Camera.main).GetComponent(typeof(BallFollow)), null))))
+				if (((other.transform.position.y > this.transform.position.y) && (!RuntimeServices.EqualityOperator(UnityEngine.Camera.main.GetComponent(typeof(BallFollow)), null))))
 				{
-					UnityRuntimeServices.Invoke(((Component)UnityEngine.Camera.main).GetComponent(typeof(BallFollow)), "ScrollUp", (object[])new object[0], typeof(MonoBehaviour));
+					UnityRuntimeServices.Invoke(UnityEngine.Camera.main.GetComponent(typeof(BallFollow)), "ScrollUp", new object[0], typeof(MonoBehaviour));
 				}
-				if (((other.transform.position.y < this.transform.position.y) && (!RuntimeServices.EqualityOperator(((Component)UnityEngine.Camera.main).GetComponent(typeof(BallFollow)), null))))
+				if (((other.transform.position.y < this.transform.position.y) && (!RuntimeServices.EqualityOperator(UnityEngine.Camera.main.GetComponent(typeof(BallFollow)), null))))
 				{
-					UnityRuntimeServices.Invoke(((Component)UnityEngine.Camera.main).GetComponent(typeof(BallFollow)), "ScrollDown", (object[])new object[0], typeof(MonoBehaviour));
+					UnityRuntimeServices.Invoke(UnityEngine.Camera.main.GetComponent(typeof(BallFollow)), "ScrollDown", new object[0], typeof(MonoBehaviour));
 				}
 			}
 		}

@@ -7,7 +7,7 @@ public class CreditsMusic : UnityEngine.MonoBehaviour
 	public virtual void  Start (){
 		
 		//Start the music for the credits
-		if((bool)audio && audio.enabled && (bool)GameManager.singleton && GameManager.singleton.musicEnable)
+		if(audio && audio.enabled && GameManager.singleton && GameManager.singleton.musicEnable)
 		  audio.Play();
 		
 	}

@@ -44,7 +44,7 @@ public class SaeureActivate : MonoBehaviour
             }
 
             activated = true;
-            if ((bool)audio)
+            if (audio)
             {
                 audio.Play();
             }

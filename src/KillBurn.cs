@@ -11,7 +11,7 @@ public class KillBurn : MonoBehaviour {
 		if (collider) {
 			UnityEngine.Object.Destroy(collider);
 		}
-		var particleEmitter = (object)GetComponentInChildren(typeof(ParticleEmitter));
+		var particleEmitter = GetComponentInChildren(typeof(ParticleEmitter));
 		RuntimeServices.SetProperty(particleEmitter, "emit", true);
 		RuntimeServices.SetProperty(particleEmitter, "minEmission", 200);
 		RuntimeServices.SetProperty(particleEmitter, "maxEmission", 200);

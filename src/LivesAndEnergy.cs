@@ -41,7 +41,7 @@ public class LivesAndEnergy : UnityEngine.MonoBehaviour {
 			for (int i = 0; i < n_energy; i++) {
 				energyObjects[i] = (UnityEngine.GameObject)UnityEngine.Object.Instantiate(energyObject);
 				energyObjects[i].transform.parent = transform;
-				energyObjects[i].transform.localPosition = new UnityEngine.Vector3((float)(size * 0.7f + i * size * 1.1f), (float)(1 - size), 0);
+				energyObjects[i].transform.localPosition = new UnityEngine.Vector3(size * 0.7f + i * size * 1.1f, 1 - size, 0);
 				float newSize = 64f / UnityEngine.Screen.width;
 				{
 					UnityEngine.Vector3 scale = energyObjects[i].transform.localScale;

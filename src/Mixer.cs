@@ -28,7 +28,7 @@ public class Mixer : UnityEngine.MonoBehaviour
 			transform.particleEmitter.minEmission = i;
 			transform.particleEmitter.maxEmission = i;
 			yield return new WaitForSeconds(0.02f);
-			coll.transform.Rotate(0,Time.deltaTime*360*10*(((float)i)/125f),0);
+			coll.transform.Rotate(0,Time.deltaTime*360*10*(i/125f),0);
 			i++;
 		}
 		GameManager.singleton.StartCoroutine(GameManager.singleton.KillBall("Yes, it blends!"));

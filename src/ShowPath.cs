@@ -140,8 +140,8 @@ public class ShowPath : MonoBehaviour
                 }
                 float speed = direction.magnitude;
                 UnityEngine.Vector3 normalized = direction * (1 / speed);
-                verts[Boo.Lang.Runtime.RuntimeServices.NormalizeArrayIndex(verts, i)] = ball - 0.5f * this.width * new UnityEngine.Vector3(normalized.y * -1, normalized.x, (float)0);
-                verts[Boo.Lang.Runtime.RuntimeServices.NormalizeArrayIndex(verts, i + 1)] = ball + 0.5f * this.width * new UnityEngine.Vector3(normalized.y * -1, normalized.x, (float)0);
+                verts[Boo.Lang.Runtime.RuntimeServices.NormalizeArrayIndex(verts, i)] = ball - 0.5f * this.width * new UnityEngine.Vector3(normalized.y * -1, normalized.x, 0);
+                verts[Boo.Lang.Runtime.RuntimeServices.NormalizeArrayIndex(verts, i + 1)] = ball + 0.5f * this.width * new UnityEngine.Vector3(normalized.y * -1, normalized.x, 0);
                 if (!lastVertexFoundA)
                 {
                     UnityEngine.RaycastHit hit = new UnityEngine.RaycastHit();

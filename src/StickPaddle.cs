@@ -18,13 +18,13 @@ public class StickPaddle : MonoBehaviour
 
     public void OnCollisionEnter(Collision other)
     {
-        if ((bool)other.rigidbody.GetComponent(typeof(Ball)) && !capturedBall)
+        if (other.rigidbody.GetComponent(typeof(Ball)) && !capturedBall)
         {
             capturedBall = other.rigidbody.gameObject;
             holdPos = other.rigidbody.transform.position;
             rightOffset = Vector3.Dot(transform.right, holdPos - transform.position);
             deactivePadMaker = UnityEngine.Object.FindObjectOfType(typeof(PadMaker));
-            if ((bool)(deactivePadMaker as UnityEngine.Object))
+            if (deactivePadMaker as UnityEngine.Object)
             {
                 ((Component)deactivePadMaker).gameObject.active = false;
             }
@@ -50,7 +50,7 @@ public class StickPaddle : MonoBehaviour
         }
 
         capturedBall = null;
-        if ((bool)(deactivePadMaker as UnityEngine.Object))
+        if (deactivePadMaker as UnityEngine.Object)
         {
             ((Component)deactivePadMaker).gameObject.active = true;
             deactivePadMaker = null;

@@ -19,7 +19,7 @@ public class Tor : MonoBehaviour
 
     public void OnTriggerEnter(object coll)
     {
-        if ((bool)(capturedBall as UnityEngine.Object))
+        if (capturedBall as UnityEngine.Object)
         {
             return;
         }
@@ -54,7 +54,7 @@ public class Tor : MonoBehaviour
         yield return new WaitForSeconds(delay);
         animation.Play("close");
         yield return new WaitForSeconds(0.2f);
-        if (!(bool)(capturedBall as UnityEngine.Object))
+        if (!(capturedBall as UnityEngine.Object))
         {
             collider.isTrigger = false;
         }
@@ -89,7 +89,7 @@ public class TorSwitch : MonoBehaviour
     public void OnCollisionEnter()
     {
         tor.StartCoroutine(tor.Activate());
-        if ((bool)audio)
+        if (audio)
         {
             audio.Play();
         }

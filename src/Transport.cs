@@ -24,23 +24,23 @@ public class Transport : MonoBehaviour
         }
 
         working = true;
-        if ((bool)animation)
+        if (animation)
         {
             animation.Play();
         }
 
-        if ((bool)audio)
+        if (audio)
         {
             audio.Play();
         }
 
-        if ((bool)particleEmitter)
+        if (particleEmitter)
         {
             particleEmitter.minEmission = 600;
             particleEmitter.maxEmission = 600;
         }
 
-        if ((bool)targetParticles)
+        if (targetParticles)
         {
             targetParticles.minEmission = 600;
             targetParticles.maxEmission = 600;
@@ -49,7 +49,7 @@ public class Transport : MonoBehaviour
         Vector3 position = coll.transform.position;
         position.x = transform.position.x;
         coll.transform.position = position;
-        if ((bool)coll.rigidbody)
+        if (coll.rigidbody)
         {
             coll.rigidbody.velocity = Vector3.zero;
             coll.rigidbody.isKinematic = true;
@@ -64,12 +64,12 @@ public class Transport : MonoBehaviour
         else
         {
             coll.transform.position = target;
-            if ((bool)coll.rigidbody)
+            if (coll.rigidbody)
             {
                 coll.rigidbody.isKinematic = false;
             }
 
-            if ((bool)particleEmitter)
+            if (particleEmitter)
             {
                 particleEmitter.minEmission = 10;
                 particleEmitter.maxEmission = 10;
@@ -78,7 +78,7 @@ public class Transport : MonoBehaviour
             yield return new WaitForSeconds(0.5f);
         }
 
-        if ((bool)targetParticles)
+        if (targetParticles)
         {
             targetParticles.minEmission = 0;
             targetParticles.maxEmission = 0;

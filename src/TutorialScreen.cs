@@ -99,7 +99,7 @@ public class TutorialScreen : MonoBehaviour
 				
 		if (open) {
 			GUI.skin = gui;
-			windowRect = GUI.Window (0, (Rect)windowRect, DoMyWindow, string.Empty);
+			windowRect = GUI.Window (0, windowRect, DoMyWindow, string.Empty);
 		
 			
 			GUI.Box (new Rect(Input.mousePosition.x, Screen.height - Input.mousePosition.y, 32, 32), GameManager.singleton.cursor);

@@ -43,7 +43,7 @@ public class CollideDestructor : UnityEngine.MonoBehaviour
     public static float blockTime = 1f*-1;
     public void OnCollisionEnter(UnityEngine.Collision coll)
     {
-        OnTriggerEnter((UnityEngine.Collider) Boo.Lang.Runtime.RuntimeServices.Coerce(coll.collider, typeof(UnityEngine.Collider)));
+        OnTriggerEnter(coll.collider);
     }
     public void OnTriggerEnter(UnityEngine.Collider coll)
     {
@@ -52,8 +52,8 @@ public class CollideDestructor : UnityEngine.MonoBehaviour
                 base.rigidbody.isKinematic = false;
                 base.rigidbody.WakeUp();
                 if (randomForce) {
-                    base.rigidbody.AddForce((float)100.0 *UnityEngine.Random.onUnitSphere);
-                    base.rigidbody.AddTorque((float)100.0 *UnityEngine.Random.onUnitSphere);
+                    base.rigidbody.AddForce(100f *UnityEngine.Random.onUnitSphere);
+                    base.rigidbody.AddTorque(100f *UnityEngine.Random.onUnitSphere);
                 }
             }
             CollideDestructor sibling;
@@ -79,7 +79,7 @@ public class CollideDestructor : UnityEngine.MonoBehaviour
                 UnityScript.Lang.UnityRuntimeServices.Update(iterator0, myAnimation);
             }
             if (destroyCollider){ 
-                UnityEngine.Object.Destroy((UnityEngine.Object) Boo.Lang.Runtime.RuntimeServices.Coerce(base.collider, typeof(UnityEngine.Object)));
+                UnityEngine.Object.Destroy(base.collider);
             }
             if (base.audio != null){ 
                 base.audio.Play();
@@ -416,7 +416,7 @@ public class MultiString
     }
     public string GetString()
     {
-        if (strs != null && ((System.Array) strs).Length>GameManager.singleton.language) {
+        if (strs != null && strs.Length>GameManager.singleton.language) {
             return strs[Boo.Lang.Runtime.RuntimeServices.NormalizeArrayIndex(strs, GameManager.singleton.language)];
         }
         else {
