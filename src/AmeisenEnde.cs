@@ -189,7 +189,7 @@ public class AmeisenEnde : MonoBehaviour
 			camPos = Camera.main.transform.position;
 			camPos.y = Camera.main.transform.position.y-0.1f;
 			Camera.main.transform.position = camPos;
-			Camera.main.transform.Rotate((0.5f*-1), 0, 0);
+			Camera.main.transform.Rotate(-0.5f, 0, 0);
 			yield return new WaitForSeconds(0.02f);
 		}
 		
@@ -205,7 +205,7 @@ public class AmeisenEnde : MonoBehaviour
 		mainchar.parent = null;
 		for (int i=0; i<(4/Time.fixedDeltaTime); i++)
 		{
-		mainchar.Rotate(0, (Time.fixedDeltaTime*-1)*360*5, 0);
+		mainchar.Rotate(0, -Time.fixedDeltaTime*360*5, 0);
 
 		Vector3 mainPos = mainchar.position;
 		mainPos.y += Time.fixedDeltaTime*10;

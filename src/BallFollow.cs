@@ -10,7 +10,7 @@ public class BallFollow : MonoBehaviour
 {
 	public bool allowFreeYScroll = true;
 	public float constantYScroll = 0;
-	public float minY = 1000*-1;
+	public float minY = -1000;
 	public float shake = 0;
 	private float height;
 

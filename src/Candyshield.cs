@@ -4,7 +4,7 @@ using System.Collections;
 public class Candyshield : MonoBehaviour
 {
 	public int hitCount = 5;
-	public float hitTime = 1*-1;
+	public float hitTime = -1;
 	public AudioClip shieldHit;
 	public AudioClip shieldDead;
 	private float maxHitCount = 0;

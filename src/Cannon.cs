@@ -133,7 +133,7 @@ public class Cannon : UnityEngine.MonoBehaviour
                     UnityEngine.Vector3 position = hit.point;
                     position.z = 0;
                     UnityEngine.Vector3 offset = base.transform.position-position;
-                    float s = 57.29578f*UnityEngine.Mathf.Atan2(offset.y, offset.x);
+                    float s = UnityEngine.Mathf.Rad2Deg*UnityEngine.Mathf.Atan2(offset.y, offset.x);
                     base.transform.eulerAngles = new UnityEngine.Vector3(0, 0, s + 180);
                 }
                 PadMaker.clickPlane.active = false;

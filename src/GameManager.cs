@@ -96,7 +96,7 @@ public class GameManager : MonoBehaviour {
 	/// Starts ten seconds in the past so damageSafety is false from the first frame; at time 0,
 	/// 0-(-10)=10 exceeds the default 1-second window.
 	/// </summary>
-	private float lastDamage = 10*-1;
+	private float lastDamage = -10;
 	public static GameManager singleton;
 	
 	private bool options=false;

@@ -62,12 +62,12 @@ public class JumpPad : UnityEngine.MonoBehaviour {
 		}
 		float ballX = UnityEngine.Vector3.Dot(ballVec, transform.right);
 		float radius = ball.localScale.x * 0.5f;
-		if ((oldBallDot[i] * ballDot) < 0 && ballX < radius && ballX > ((transform.localScale.x + oldPadScale[i].x) * -1 * 0.5f - radius) && ballDot * sign < 0) {
+		if ((oldBallDot[i] * ballDot) < 0 && ballX < radius && ballX > (-(transform.localScale.x + oldPadScale[i].x) * 0.5f - radius) && ballDot * sign < 0) {
 			didReset = true;
 			UnityEngine.Vector3 vp = ball.rigidbody.velocity;
 			if ((velo == 0 || lastKick < UnityEngine.Time.timeSinceLevelLoad - minPadIntervall)) {
 				ballVy = UnityEngine.Vector3.Dot(vp, transform.right);
-				float padTorque = ballVy / (2 * radius * 3.1415927f) * 100;
+				float padTorque = ballVy / (2 * radius * UnityEngine.Mathf.PI) * 100;
 				if (!ball.rigidbody.isKinematic && UnityEngine.Vector3.Dot(vp, sign * transform.up) < 0) {
 					ball.rigidbody.velocity = transform.right * ballVy
 						- transform.up * UnityEngine.Vector3.Dot(vp, sign * transform.up) * bouncyness;
@@ -97,7 +97,7 @@ public class JumpPad : UnityEngine.MonoBehaviour {
 				}
 				if (ballObject.coll == true) {
 					UnityEngine.Vector3 ballOffset = ball.position - (ballObject.collPoint + ballObject.collNormal * radius);
-					float ballOffD = UnityEngine.Vector3.Dot(ballOffset, ballObject.collNormal) * -1;
+					float ballOffD = -UnityEngine.Vector3.Dot(ballOffset, ballObject.collNormal);
 					if (ballOffD > 0) {
 						ball.position = ball.position + ballObject.collNormal * ballOffD;
 					}
@@ -154,7 +154,7 @@ public class JumpPad : UnityEngine.MonoBehaviour {
 				if (topDot < 0 && bottomDot > 0 && this.velo > 0) {
 					float ballX = UnityEngine.Vector3.Dot(topVec, transform.right);
 					float radius = this.ball.localScale.x * 0.5f;
-					if (ballX < radius && ballX > (transform.localScale.x + this.oldPadScale[0].x) * -1 * 0.5f - radius) {
+					if (ballX < radius && ballX > -(transform.localScale.x + this.oldPadScale[0].x) * 0.5f - radius) {
 						float ballVx = UnityEngine.Vector3.Dot(this.ball.rigidbody.velocity, transform.right);
 						this.ball.rigidbody.velocity = transform.right * ballVx + UnityEngine.Mathf.Sign(transform.up.y) * transform.up * this.velo * (0.4f + 0.6f * UnityEngine.Mathf.Pow(transform.localScale.x * 0.1f, 3f));
 					}

@@ -99,7 +99,7 @@ public class PadMaker : UnityEngine.MonoBehaviour {
 		if (endPos != oldEndPos) {
 			UnityEngine.Vector3 dif = startPos - endPos;
 			float size = UnityEngine.Mathf.Clamp(dif.magnitude, minSize, maxSize);
-			float angleD = 57.29578f * UnityEngine.Mathf.Atan2(dif.y, dif.x);
+			float angleD = UnityEngine.Mathf.Rad2Deg * UnityEngine.Mathf.Atan2(dif.y, dif.x);
 			pad.eulerAngles = new UnityEngine.Vector3(0, 0, angleD);
 			{
 				UnityEngine.Vector3 scale = pad.localScale;

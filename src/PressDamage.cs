@@ -2,7 +2,7 @@ using UnityEngine;
 [System.Serializable]
 public class PressDamage : MonoBehaviour
 {
-	public float minY = 1000*-1;
+	public float minY = -1000;
 	public float maxY = 1000.0f;
 	public Transform press;
 	private bool killed = false;

@@ -107,7 +107,7 @@ public class ShowPath : MonoBehaviour
                 UnityEngine.Vector3 ballDisplacement = ball - (padTransform.position + padTransform.up * this.pad.offset);
                 float disTop = UnityEngine.Vector3.Dot(ballDisplacement, padTransform.up);
                 float disRight = UnityEngine.Vector3.Dot(ballDisplacement, padTransform.right);
-                if (disTop * signA < 0 && disRight < jumpPadHitLimit && disRight > padTransform.localScale.x * -1 - jumpPadHitLimit && disTop < 0)
+                if (disTop * signA < 0 && disRight < jumpPadHitLimit && disRight > -padTransform.localScale.x - jumpPadHitLimit && disTop < 0)
                 {
                     float hitTime = UnityEngine.Vector3.Dot(ball - (padTransform.position + padTransform.up * this.pad.offset), padTransform.up) / UnityEngine.Vector3.Dot(direction * this.stepSize, padTransform.up);
                     ball -= direction * this.stepSize * hitTime;
@@ -124,7 +124,7 @@ public class ShowPath : MonoBehaviour
                 ballDisplacement = ball - (padTransform.position - padTransform.up * this.pad.offset);
                 disTop = UnityEngine.Vector3.Dot(ballDisplacement, padTransform.up);
                 disRight = UnityEngine.Vector3.Dot(ballDisplacement, padTransform.right);
-                if (disTop * signB < 0 && disRight < jumpPadHitLimit && disRight > padTransform.localScale.x * -1 - jumpPadHitLimit && disTop > 0)
+                if (disTop * signB < 0 && disRight < jumpPadHitLimit && disRight > -padTransform.localScale.x - jumpPadHitLimit && disTop > 0)
                 {
                     float hitTime = UnityEngine.Vector3.Dot(ball - (padTransform.position - padTransform.up * this.pad.offset), padTransform.up) / UnityEngine.Vector3.Dot(direction * this.stepSize, padTransform.up);
                     ball -= direction * this.stepSize * hitTime;
@@ -140,8 +140,8 @@ public class ShowPath : MonoBehaviour
                 }
                 float speed = direction.magnitude;
                 UnityEngine.Vector3 normalized = direction * (1 / speed);
-                verts[Boo.Lang.Runtime.RuntimeServices.NormalizeArrayIndex(verts, i)] = ball - 0.5f * this.width * new UnityEngine.Vector3(normalized.y * -1, normalized.x, 0);
-                verts[Boo.Lang.Runtime.RuntimeServices.NormalizeArrayIndex(verts, i + 1)] = ball + 0.5f * this.width * new UnityEngine.Vector3(normalized.y * -1, normalized.x, 0);
+                verts[Boo.Lang.Runtime.RuntimeServices.NormalizeArrayIndex(verts, i)] = ball - 0.5f * this.width * new UnityEngine.Vector3(-normalized.y, normalized.x, 0);
+                verts[Boo.Lang.Runtime.RuntimeServices.NormalizeArrayIndex(verts, i + 1)] = ball + 0.5f * this.width * new UnityEngine.Vector3(-normalized.y, normalized.x, 0);
                 if (!lastVertexFoundA)
                 {
                     UnityEngine.RaycastHit hit = new UnityEngine.RaycastHit();

@@ -74,7 +74,7 @@ public class StickPaddle : MonoBehaviour
                 Vector3 markPoint = hit.point;
                 markPoint.z = 0;
                 Vector3 diff = holdPos - markPoint;
-                float ang = 57.29578f * Mathf.Atan2(diff.y, diff.x);
+                float ang = Mathf.Rad2Deg * Mathf.Atan2(diff.y, diff.x);
                 transform.eulerAngles = new Vector3(0, 0, ang + 90);
                 transform.position = holdPos - transform.up * (width + 0.175f) - transform.right * rightOffset;
             }

@@ -35,7 +35,7 @@ public class SuperCoin : MonoBehaviour
                 Vector3 ray = UnityEngine.Random.onUnitSphere;
                 // Point i of numPickups, spaced evenly around a circle in the XY plane: with 10
                 // pickups, i = 1 lies at 36 degrees, about (0.59, 0.81, 0).
-                ray = new UnityEngine.Vector3(UnityEngine.Mathf.Sin(((2 * 3.1415927f) * i) / this.numPickups), UnityEngine.Mathf.Cos(((2 * 3.1415927f) * i) / this.numPickups), 0f);
+                ray = new UnityEngine.Vector3(UnityEngine.Mathf.Sin(((2 * UnityEngine.Mathf.PI) * i) / this.numPickups), UnityEngine.Mathf.Cos(((2 * UnityEngine.Mathf.PI) * i) / this.numPickups), 0f);
                 object c = UnityEngine.Object.Instantiate(this.pickupPrefab, this.transform.position + (ray * 3.2f), UnityEngine.Random.rotation);
                 Vector3 v = ray * 10f;
                 object body = RuntimeServices.GetProperty(c, "rigidbody");

@@ -38,7 +38,7 @@ public class Beschleunigungsrohr : MonoBehaviour {
 			targetDir = targetDir.normalized;
 			var targetDir2 = targetDir;
 			targetDir2.x = targetDir.z;
-			targetDir2.z = targetDir.x * -1;
+			targetDir2.z = -targetDir.x;
 			collRB.velocity = targetDir2 * v + Vector3.down * v / grad;
 		}
 	}

@@ -38,9 +38,9 @@ public class CollideDestructor : UnityEngine.MonoBehaviour
         destroyCollider = false;
         randomForce = false;
         destroySiblings = false;
-        block = 1f*-1;
+        block = -1f;
     }
-    public static float blockTime = 1f*-1;
+    public static float blockTime = -1f;
     public void OnCollisionEnter(UnityEngine.Collision coll)
     {
         OnTriggerEnter(coll.collider);
@@ -164,7 +164,7 @@ public class Conveyor : UnityEngine.MonoBehaviour
     {
         if (collision.rigidbody != null) {
             float relativeVelocity = collision.rigidbody.velocity.x-conveyorSpeed;
-            collision.rigidbody.AddForceAtPosition(UnityEngine.Vector3.right*(relativeVelocity*-1)*friction*UnityEngine.Time.deltaTime, collision.contacts[0].point);
+            collision.rigidbody.AddForceAtPosition(UnityEngine.Vector3.right*(-relativeVelocity)*friction*UnityEngine.Time.deltaTime, collision.contacts[0].point);
         }
     }
     public void Main()

@@ -118,7 +118,7 @@ namespace UnityEngine
 
 	public static class Mathf
 	{
-		public const float PI = 3.1415927f, Deg2Rad = PI / 180, Rad2Deg = 180 / PI, Infinity = float.PositiveInfinity;
+		public const float PI = 3.1415927f, Deg2Rad = PI / 180, Rad2Deg = 57.29578f, Infinity = float.PositiveInfinity;
 		public static float Sin(float f) => (float)Math.Sin(f);
 		public static float Cos(float f) => (float)Math.Cos(f);
 		public static float Tan(float f) => (float)Math.Tan(f);
