@@ -43,7 +43,7 @@ public class AmeisenEnde : MonoBehaviour
 		
 		yield return new WaitForSeconds(1);
 		// First conversation
-		var wait = false;
+		var skipTalk = false;
 		
 		// ---> Say bubble
 		
@@ -69,10 +69,10 @@ public class AmeisenEnde : MonoBehaviour
 		// Wait a while or until return is pressed
 		for (int i=0; i<40; i++)
 		{
-		if (!wait)
+		if (!skipTalk)
 		{
 			yield return new WaitForSeconds (0.06f);
-			if (Input.GetKey("return")) {wait = true;}
+			if (Input.GetKey("return")) {skipTalk = true;}
 		}
 			
 		}
@@ -96,10 +96,10 @@ public class AmeisenEnde : MonoBehaviour
 
 		for (int i=0; i<40; i++)
 		{
-		if (!wait)
+		if (!skipTalk)
 		{
 			yield return new WaitForSeconds (0.06f);
-			if (Input.GetKey("return")) {wait = true;}
+			if (Input.GetKey("return")) {skipTalk = true;}
 		}
 			
 		}
@@ -125,10 +125,10 @@ public class AmeisenEnde : MonoBehaviour
 		}
 		for (int i=0; i<30; i++)
 		{
-		if (!wait)
+		if (!skipTalk)
 		{
 			yield return new WaitForSeconds (0.06f);
-			if (Input.GetKey("return")) {wait = true;}
+			if (Input.GetKey("return")) {skipTalk = true;}
 		}
 			
 		}
@@ -147,10 +147,10 @@ public class AmeisenEnde : MonoBehaviour
 		}
 		for (int i=0; i<40; i++)
 		{
-		if (!wait)
+		if (!skipTalk)
 		{
 			yield return new WaitForSeconds (0.06f);
-			if (Input.GetKey("return")) {wait = true;}
+			if (Input.GetKey("return")) {skipTalk = true;}
 		}
 			
 		}
@@ -170,10 +170,10 @@ public class AmeisenEnde : MonoBehaviour
 		
 		for (int i=0; i<40; i++)
 		{
-		if (!wait)
+		if (!skipTalk)
 		{
 			yield return new WaitForSeconds (0.06f);
-			if (Input.GetKey("return")) {wait = true;}
+			if (Input.GetKey("return")) {skipTalk = true;}
 		}
 			
 		}

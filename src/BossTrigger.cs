@@ -59,16 +59,16 @@ public class BossTrigger: MonoBehaviour{
 			activated = true;
 			Component ballCollider = (Component)coll;
 			//remove mesh colliders from boss visual mesh
-			foreach(MeshCollider cbt in boss.GetComponentsInChildren(typeof(MeshCollider))){
-				Destroy(cbt);
+			foreach(MeshCollider meshCollider in boss.GetComponentsInChildren(typeof(MeshCollider))){
+				Destroy(meshCollider);
 			}
 			//for boss ring mesh
-			foreach(MeshCollider cbt in bossring.GetComponentsInChildren(typeof(MeshCollider))){
-				Destroy(cbt);
+			foreach(MeshCollider meshCollider in bossring.GetComponentsInChildren(typeof(MeshCollider))){
+				Destroy(meshCollider);
 			}
 			//for boss gear mesh
-			foreach(MeshCollider cbt in bossgear.GetComponentsInChildren(typeof(MeshCollider))){
-				Destroy(cbt);
+			foreach(MeshCollider meshCollider in bossgear.GetComponentsInChildren(typeof(MeshCollider))){
+				Destroy(meshCollider);
 			}
 
 			AudioSource.PlayClipAtPoint(soundStart, ringCollider.transform.position);

@@ -101,12 +101,12 @@ public class Cannon : UnityEngine.MonoBehaviour
                     deactivePadMaker.gameObject.active = false;
                 }
                 if (removePaddle) {
-                    object o = UnityEngine.Object.FindObjectOfType(typeof(JumpPad));
-                    if (o != null) {
+                    object jumpPad = UnityEngine.Object.FindObjectOfType(typeof(JumpPad));
+                    if (jumpPad != null) {
                         UnityEngine.Vector3 v = new UnityEngine.Vector3(1000, 1000, 1000);
-                        object o1 = Boo.Lang.Runtime.RuntimeServices.GetProperty(o, "transform");
-                        Boo.Lang.Runtime.RuntimeServices.SetProperty(o1, "position", v);
-                        UnityScript.Lang.UnityRuntimeServices.PropagateValueTypeChanges(new UnityScript.Lang.UnityRuntimeServices.ValueTypeChange[]{new UnityScript.Lang.UnityRuntimeServices.MemberValueTypeChange(o, "transform", o1)});
+                        object padTransform = Boo.Lang.Runtime.RuntimeServices.GetProperty(jumpPad, "transform");
+                        Boo.Lang.Runtime.RuntimeServices.SetProperty(padTransform, "position", v);
+                        UnityScript.Lang.UnityRuntimeServices.PropagateValueTypeChanges(new UnityScript.Lang.UnityRuntimeServices.ValueTypeChange[]{new UnityScript.Lang.UnityRuntimeServices.MemberValueTypeChange(jumpPad, "transform", padTransform)});
                     }
                     if (deactivePadMaker) {
                         deactivePadMaker.startPos = new UnityEngine.Vector3(1000, 1000, 1000);

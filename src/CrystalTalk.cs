@@ -21,7 +21,7 @@ public class CrystalTalk : MonoBehaviour
 	{
 		if (!activated && coll.transform.GetComponent(typeof(Ball)) != null)
 		{
-			var savePauseCamera = false;
+			var skipTalk = false;
 			
 			// activated, stop Triggering
 			activated = true;
@@ -59,14 +59,14 @@ public class CrystalTalk : MonoBehaviour
 						
 						for (var j = 0; j < 100; j++)
 						{
-							if (savePauseCamera == false)
+							if (skipTalk == false)
 							{
 								yield return new WaitForSeconds(0.02f);
 							}
 							
 							if (Input.GetKey("return"))
 							{
-								savePauseCamera = true;
+								skipTalk = true;
 							}
 						}
 						
@@ -82,54 +82,54 @@ public class CrystalTalk : MonoBehaviour
 						((Bubble)bubbleObject1.GetComponent(typeof(Bubble))).SetText("I've been seeking\ncover in this\ncave.");
 						
 						for (var j = 0; j < 40; j++){
-							if (savePauseCamera == false){
+							if (skipTalk == false){
 								yield return new WaitForSeconds(0.06f);
 							}
 							
 							if (Input.GetKey("return")){
-								savePauseCamera = true;
+								skipTalk = true;
 							}
 						}
 						((Bubble)bubbleObject1.GetComponent(typeof(Bubble))).SetText("Space aliens came\nand took my\nfriends.");
 						
 						for (var j = 0; j < 40; j++)
 						{
-							if (savePauseCamera == false)
+							if (skipTalk == false)
 							{
 								yield return new WaitForSeconds(0.06f);
 							}
 							
 							if (Input.GetKey("return"))
 							{
-								savePauseCamera = true;
+								skipTalk = true;
 							}
 						}
 						((Bubble)bubbleObject1.GetComponent(typeof(Bubble))).SetText("If you want to be\nsave, best head\ninto the cave.");
 						
 						for (var j = 0; j < 40; j++)
 						{
-							if (savePauseCamera == false)
+							if (skipTalk == false)
 							{
 								yield return new WaitForSeconds(0.06f);
 							}
 							
 							if (Input.GetKey("return"))
 							{
-								savePauseCamera = true;
+								skipTalk = true;
 							}
 						}
 						((Bubble)bubbleObject1.GetComponent(typeof(Bubble))).SetText("Touch the big crystal\nto open the gate\nof the same color.");
 						
 						for (var j = 0; j < 40; j++)
 						{
-							if (savePauseCamera == false)
+							if (skipTalk == false)
 							{
 								yield return new WaitForSeconds(0.06f);
 							}
 							
 							if (Input.GetKey("return"))
 							{
-								savePauseCamera = true;
+								skipTalk = true;
 							}
 						}
 						break;
@@ -138,14 +138,14 @@ public class CrystalTalk : MonoBehaviour
 						
 						for (var j = 0; j < 100; j++)
 						{
-							if (savePauseCamera == false)
+							if (skipTalk == false)
 							{
 								yield return new WaitForSeconds(0.02f);
 							}
 							
 							if (Input.GetKey("return"))
 							{
-								savePauseCamera = true;
+								skipTalk = true;
 							}
 						}
 						
@@ -162,56 +162,56 @@ public class CrystalTalk : MonoBehaviour
 						
 						for (var j = 0; j < 40; j++)
 						{
-							if (savePauseCamera == false)
+							if (skipTalk == false)
 							{
 								yield return new WaitForSeconds(0.06f);
 							}
 							
 							if (Input.GetKey("return"))
 							{
-								savePauseCamera = true;
+								skipTalk = true;
 							}
 						}
 						((Bubble)bubbleObject2.GetComponent(typeof(Bubble))).SetText("Ich hab mich in die Minen geflüchtet.");
 						
 						for (var j = 0; j < 40; j++)
 						{
-							if (savePauseCamera == false)
+							if (skipTalk == false)
 							{
 								yield return new WaitForSeconds(0.06f);
 							}
 							
 							if (Input.GetKey("return"))
 							{
-								savePauseCamera = true;
+								skipTalk = true;
 							}
 						}
 						((Bubble)bubbleObject2.GetComponent(typeof(Bubble))).SetText("Hier unten bist du vor dem Ufo sicher.");
 						
 						for (var j = 0; j < 40; j++)
 						{
-							if (savePauseCamera == false)
+							if (skipTalk == false)
 							{
 								yield return new WaitForSeconds(0.06f);
 							}
 							
 							if (Input.GetKey("return"))
 							{
-								savePauseCamera = true;
+								skipTalk = true;
 							}
 						}
 						((Bubble)bubbleObject2.GetComponent(typeof(Bubble))).SetText("Um die Schranke zu öffnen, musst du den passenden Riesenkristall berühren.");
 						
 						for (var j = 0; j < 40; j++)
 						{
-							if (savePauseCamera == false)
+							if (skipTalk == false)
 							{
 								yield return new WaitForSeconds(0.06f);
 							}
 							
 							if (Input.GetKey("return"))
 							{
-								savePauseCamera = true;
+								skipTalk = true;
 							}
 						}
 						break;
@@ -220,14 +220,14 @@ public class CrystalTalk : MonoBehaviour
 						
 						for (var j = 0; j < 100; j++)
 						{
-							if (savePauseCamera == false)
+							if (skipTalk == false)
 							{
 								yield return new WaitForSeconds(0.02f);
 							}
 							
 							if (Input.GetKey("return"))
 							{
-								savePauseCamera = true;
+								skipTalk = true;
 							}
 						}
 						
@@ -244,56 +244,56 @@ public class CrystalTalk : MonoBehaviour
 						
 						for (var j = 0; j < 40; j++)
 						{
-							if (savePauseCamera == false)
+							if (skipTalk == false)
 							{
 								yield return new WaitForSeconds(0.06f);
 							}
 							
 							if (Input.GetKey("return"))
 							{
-								savePauseCamera = true;
+								skipTalk = true;
 							}
 						}
 						((Bubble)bubbleObject3.GetComponent(typeof(Bubble))).SetText("Je me suis sauvé dans les mines, là-bas je suis sur de l'OVNI.");
 						
 						for (var j = 0; j < 40; j++)
 						{
-							if (savePauseCamera == false)
+							if (skipTalk == false)
 							{
 								yield return new WaitForSeconds(0.06f);
 							}
 							
 							if (Input.GetKey("return"))
 							{
-								savePauseCamera = true;
+								skipTalk = true;
 							}
 						}
 						((Bubble)bubbleObject3.GetComponent(typeof(Bubble))).SetText("Si tu es dans les mines, fais attention, car il y a des cristaux méchants.");
 						
 						for (var j = 0; j < 40; j++)
 						{
-							if (savePauseCamera == false)
+							if (skipTalk == false)
 							{
 								yield return new WaitForSeconds(0.06f);
 							}
 							
 							if (Input.GetKey("return"))
 							{
-								savePauseCamera = true;
+								skipTalk = true;
 							}
 						}
 						((Bubble)bubbleObject3.GetComponent(typeof(Bubble))).SetText("Pour passer la barrière, tu dois toucher le cristal géant en-dessous de nous, et elle s'ouvrira");
 						
 						for (var j = 0; j < 40; j++)
 						{
-							if (savePauseCamera == false)
+							if (skipTalk == false)
 							{
 								yield return new WaitForSeconds(0.06f);
 							}
 							
 							if (Input.GetKey("return"))
 							{
-								savePauseCamera = true;
+								skipTalk = true;
 							}
 						}
 						break;

@@ -10,9 +10,9 @@ public class Listener : UnityEngine.MonoBehaviour {
 		}
 		
 		if (ball == null) {
-			object icb = UnityEngine.Object.FindObjectOfType(typeof(Ball));
-			if (icb != null) {
-				ball = ((UnityEngine.Component)icb).transform;
+			object ballScript = UnityEngine.Object.FindObjectOfType(typeof(Ball));
+			if (ballScript != null) {
+				ball = ((UnityEngine.Component)ballScript).transform;
 			}
 		}	
 		if (!ball) {

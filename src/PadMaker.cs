@@ -70,9 +70,9 @@ public class PadMaker : UnityEngine.MonoBehaviour {
 
 	public void Update() {
 		if (!pad) {
-			object jpc = UnityEngine.Object.FindObjectOfType(typeof(JumpPad));
-			if ((RuntimeServices.ToBool(jpc))) {
-				pad = (UnityEngine.Transform)RuntimeServices.GetProperty(jpc, "transform");
+			object jumpPad = UnityEngine.Object.FindObjectOfType(typeof(JumpPad));
+			if ((RuntimeServices.ToBool(jumpPad))) {
+				pad = (UnityEngine.Transform)RuntimeServices.GetProperty(jumpPad, "transform");
 			} else {
 				return;
 			}

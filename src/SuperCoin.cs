@@ -36,9 +36,9 @@ public class SuperCoin : MonoBehaviour
                 // Point i of numPickups, spaced evenly around a circle in the XY plane: with 10
                 // pickups, i = 1 lies at 36 degrees, about (0.59, 0.81, 0).
                 ray = new UnityEngine.Vector3(UnityEngine.Mathf.Sin(((2 * UnityEngine.Mathf.PI) * i) / this.numPickups), UnityEngine.Mathf.Cos(((2 * UnityEngine.Mathf.PI) * i) / this.numPickups), 0f);
-                object c = UnityEngine.Object.Instantiate(this.pickupPrefab, this.transform.position + (ray * 3.2f), UnityEngine.Random.rotation);
+                object pickup = UnityEngine.Object.Instantiate(this.pickupPrefab, this.transform.position + (ray * 3.2f), UnityEngine.Random.rotation);
                 Vector3 v = ray * 10f;
-                object body = RuntimeServices.GetProperty(c, "rigidbody");
+                object body = RuntimeServices.GetProperty(pickup, "rigidbody");
                 RuntimeServices.SetProperty(body, "velocity", v);
                 // Pickups spawn 0.05 s apart, so ten of them take half a second.
                 yield return new UnityEngine.WaitForSeconds(0.05f);

@@ -186,8 +186,8 @@ public class DamageObject : UnityEngine.MonoBehaviour
     public void OnTriggerEnter(UnityEngine.Collider other)
     {
         if (!Boo.Lang.Runtime.RuntimeServices.EqualityOperator(other.GetComponent(typeof(Ball)), null)) {
-            object gam = UnityEngine.Object.FindObjectOfType(typeof(GameManager));
-            UnityScript.Lang.UnityRuntimeServices.Invoke(gam, "HurtBall", new object[0], typeof(UnityEngine.MonoBehaviour));
+            object gameManager = UnityEngine.Object.FindObjectOfType(typeof(GameManager));
+            UnityScript.Lang.UnityRuntimeServices.Invoke(gameManager, "HurtBall", new object[0], typeof(UnityEngine.MonoBehaviour));
             if (animate){ 
                 base.animation.Play();
             }
@@ -199,8 +199,8 @@ public class DamageObject : UnityEngine.MonoBehaviour
     public void OnParticleCollision(UnityEngine.GameObject other)
     {
         if (!Boo.Lang.Runtime.RuntimeServices.EqualityOperator(other.GetComponent(typeof(Ball)), null)) {
-            object gam = UnityEngine.Object.FindObjectOfType(typeof(GameManager));
-            UnityScript.Lang.UnityRuntimeServices.Invoke(gam, "HurtBall", new object[0], typeof(UnityEngine.MonoBehaviour));
+            object gameManager = UnityEngine.Object.FindObjectOfType(typeof(GameManager));
+            UnityScript.Lang.UnityRuntimeServices.Invoke(gameManager, "HurtBall", new object[0], typeof(UnityEngine.MonoBehaviour));
             if (animate){ 
                 base.animation.Play();
             }
@@ -212,8 +212,8 @@ public class DamageObject : UnityEngine.MonoBehaviour
     public void OnCollisionEnter(UnityEngine.Collision collisionInfo)
     {
         if (collisionInfo.rigidbody != null && !Boo.Lang.Runtime.RuntimeServices.EqualityOperator(collisionInfo.rigidbody.GetComponent(typeof(Ball)), null)) {
-            object gam = UnityEngine.Object.FindObjectOfType(typeof(GameManager));
-            UnityScript.Lang.UnityRuntimeServices.Invoke(gam, "HurtBall", new object[0], typeof(UnityEngine.MonoBehaviour));
+            object gameManager = UnityEngine.Object.FindObjectOfType(typeof(GameManager));
+            UnityScript.Lang.UnityRuntimeServices.Invoke(gameManager, "HurtBall", new object[0], typeof(UnityEngine.MonoBehaviour));
             if (animate){ 
                 base.animation.Play();
             }
@@ -280,8 +280,8 @@ public class GoalTrigger : UnityEngine.MonoBehaviour
     public void OnTriggerEnter(UnityEngine.Collider other)
     {
         if (!Boo.Lang.Runtime.RuntimeServices.EqualityOperator(other.GetComponent(typeof(Ball)), null)) {
-            object mrGame = UnityEngine.Object.FindObjectOfType(typeof(GameManager));
-            UnityScript.Lang.UnityRuntimeServices.Invoke(mrGame, "FinishLevel", new object[0], typeof(UnityEngine.MonoBehaviour));
+            object gameManager = UnityEngine.Object.FindObjectOfType(typeof(GameManager));
+            UnityScript.Lang.UnityRuntimeServices.Invoke(gameManager, "FinishLevel", new object[0], typeof(UnityEngine.MonoBehaviour));
         }
     }
     public void Main()

@@ -27,7 +27,7 @@ public class SpawnUFO : MonoBehaviour {
 		if (RuntimeServices.EqualityOperator(coll.transform.GetComponent(typeof(Ball)), null)) {
 			yield break;
 		}
-		var pathWasDeactivated = false;
+		var skipTalk = false;
 		object bubble1 = null;
 		var showPath = RuntimeServices.GetProperty(FindObjectOfType(typeof(ShowPath)), "gameObject");
 		if (RuntimeServices.ToBool(showPath)) {
@@ -57,15 +57,15 @@ public class SpawnUFO : MonoBehaviour {
 		}
 		{
 			for (int i = 0; i < 40; ++i) {
-				if (pathWasDeactivated == false) {
+				if (skipTalk == false) {
 					yield return new WaitForSeconds(0.06f);
 				}
 				if (Input.GetKey("return") == true) {
-					pathWasDeactivated = true;
+					skipTalk = true;
 				}
 			}
 		}
-		if (pathWasDeactivated == false) {
+		if (skipTalk == false) {
 			chatPartner.animation.Play("talk");
 			bubble1 = UnityEngine.Object.Instantiate(bubble);
 			var bubblePosition = ((GameObject)bubble1).transform.position;
@@ -83,16 +83,16 @@ public class SpawnUFO : MonoBehaviour {
 			}
 			{
 				for (int i = 0; i < 40; ++i) {
-					if (pathWasDeactivated == false) {
+					if (skipTalk == false) {
 						yield return new WaitForSeconds(0.06f);
 					}
 					if (Input.GetKey("return") == true) {
-						pathWasDeactivated = true;
+						skipTalk = true;
 					}
 				}
 			}
 		}
-		if (pathWasDeactivated == false) {
+		if (skipTalk == false) {
 			language = GameManager.singleton.language;
 			if (language == 0) {
 				UnityRuntimeServices.Invoke(RuntimeServices.Invoke(bubble1, "GetComponent", new object[]{typeof(Bubble)}), "SetText", new object[]{"Space aliens are abducting our people!"}, typeof(MonoBehaviour));
@@ -104,11 +104,11 @@ public class SpawnUFO : MonoBehaviour {
 			{
 				for (int i = 0; i < 50; ++i) {
 					UnityRuntimeServices.Invoke(RuntimeServices.GetProperty(Camera.main.GetComponent(typeof(Skybox)), "material"), "SetColor", new object[]{"_Tint", new Color(0.8f, 0.4f + 0.4f * Mathf.Clamp01(2 - i * 0.02f), 0.8f * (1 - i * 0.01f), 1f)}, typeof(MonoBehaviour));
-					if (pathWasDeactivated == false) {
+					if (skipTalk == false) {
 						yield return new WaitForSeconds(0.06f);
 					}
 					if (Input.GetKey("return") == true) {
-						pathWasDeactivated = true;
+						skipTalk = true;
 					}
 				}
 			}
@@ -126,15 +126,15 @@ public class SpawnUFO : MonoBehaviour {
 		{
 			for (int i = 50; i < 100; ++i) {
 				UnityRuntimeServices.Invoke(RuntimeServices.GetProperty(Camera.main.GetComponent(typeof(Skybox)), "material"), "SetColor", new object[]{"_Tint", new Color(0.8f, 0.4f + 0.4f * Mathf.Clamp01(2 - i * 0.02f), 0.8f * (1 - i * 0.01f), 1f)}, typeof(MonoBehaviour));
-				if (pathWasDeactivated == false) {
+				if (skipTalk == false) {
 					yield return new WaitForSeconds(0.06f);
 				}
 				if (Input.GetKey("return") == true) {
-					pathWasDeactivated = true;
+					skipTalk = true;
 				}
 			}
 		}
-		if (pathWasDeactivated == false) {
+		if (skipTalk == false) {
 			language = GameManager.singleton.language;
 			if (language == 0) {
 				UnityRuntimeServices.Invoke(RuntimeServices.Invoke(bubble1, "GetComponent", new object[]{typeof(Bubble)}), "SetText", new object[]{"Here they come!\nMove Fast!!!"}, typeof(MonoBehaviour));
@@ -145,11 +145,11 @@ public class SpawnUFO : MonoBehaviour {
 			}
 			{
 				for (int i = 0; i < 40; ++i) {
-					if (pathWasDeactivated == false) {
+					if (skipTalk == false) {
 						yield return new WaitForSeconds(0.06f);
 					}
 					if (Input.GetKey("return") == true) {
-						pathWasDeactivated = true;
+						skipTalk = true;
 					}
 				}
 			}
