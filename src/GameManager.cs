@@ -742,7 +742,7 @@ public class GameManager : MonoBehaviour {
 		} else if(!isPlaying) {
 			// Both start-screen buttons share the skin's button style, so its backgrounds are
 			// swapped before drawing each one.
-			gui.button.normal.background = guiStartN as Texture2D;;
+			gui.button.normal.background = guiStartN as Texture2D;
 			gui.button.hover.background = guiStartR as Texture2D;
 			gui.button.active.background = guiStartC as Texture2D;
 			 if(GUI.Button(new Rect(Screen.width-250, Screen.height-210, 240, 95),"")){
@@ -750,7 +750,7 @@ public class GameManager : MonoBehaviour {
 			 	twoPlayers = false;
 			 	StartPlaying();
 			 }
-			gui.button.normal.background = guiDownloadN as Texture2D;;
+			gui.button.normal.background = guiDownloadN as Texture2D;
 			gui.button.hover.background = guiDownloadR as Texture2D;
 			gui.button.active.background = guiDownloadC as Texture2D;
 			 if(GUI.Button(new Rect(Screen.width-250, Screen.height-105, 240, 95),"")){
