@@ -39,12 +39,10 @@ public class box : MonoBehaviour
 	{
 		bool allGone = true;
 		GameObject trigger;
-		trigger = null;
 		int index = 0;
-		GameObject[] all = triggers;
-		while (index<all.Length)
+		while (index<triggers.Length)
 		{
-			trigger = all[index];
+			trigger = triggers[index];
 			if (trigger!=null)
 			{
 				allGone = false;
